@@ -1,0 +1,11 @@
+namespace Newtonsoft.Json
+{
+  /// <summary>
+  /// OptOut serializes members unless excluded; OptIn only those marked.
+  /// </summary>
+  public enum MemberSerialization
+  {
+    OptOut,
+    OptIn,
+  }
+}

@@ -1,0 +1,10 @@
+namespace Newtonsoft.Json.ObservableSupport
+{
+  /// <summary>
+  /// Exposes a change event for a collection.
+  /// </summary>
+  public interface INotifyCollectionChanged
+  {
+    event NotifyCollectionChangedEventHandler CollectionChanged;
+  }
+}

@@ -1,0 +1,12 @@
+namespace Newtonsoft.Json
+{
+  /// <summary>
+  /// Chooses what to do when serialization meets a reference loop.
+  /// </summary>
+  public enum ReferenceLoopHandling
+  {
+    Error,
+    Ignore,
+    Serialize,
+  }
+}

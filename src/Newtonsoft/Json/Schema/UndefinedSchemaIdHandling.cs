@@ -1,0 +1,12 @@
+namespace Newtonsoft.Json.Schema
+{
+  /// <summary>
+  /// None is the default.
+  /// </summary>
+  public enum UndefinedSchemaIdHandling
+  {
+    None,
+    UseTypeName,
+    UseAssemblyQualifiedName,
+  }
+}

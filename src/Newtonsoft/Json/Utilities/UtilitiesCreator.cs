@@ -1,0 +1,7 @@
+namespace Newtonsoft.Json.Utilities
+{
+  /// <summary>
+  /// Creates an instance of T.
+  /// </summary>
+  internal delegate T Creator<T>();
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace NorvoRa {
+	/// <summary>
+	/// Unknown is the default, the first value.
+	/// </summary>
+	public enum PromoAPIMode {
+		Unknown,
+		Local,
+		Debug,
+		Release,
+	}
+}
