@@ -452,7 +452,7 @@ public class B2BlobBone
 			// pull direction lines up with the stored contact normal.
 			float maxForce = 1;
 			Vector2 dir = force.normalized;
-			if (StickyType != ManifoldType.Circles) {
+			if (StickyType != ManifoldType.e_circles) {
 				if (dir != Vector2.zero)
 					maxForce = Ease.ExpoEaseOut (Vector2.Dot (StickyNormal, dir), 0.2f, 0.8f, 1);
 			}

@@ -187,7 +187,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 			ShadowWidth = b2MeshBlob.Width;
 			center = currentB2Blob.Center;
 		}
-		else if (MainDescription.ShapeType == BlobShapeType.BALLON) {
+		else if (MainDescription.ShapeType == BlobShapeType.BLOB) {
 			// The names are swapped: "right" collects the smallest left edge and "left" the
 			// largest right edge, so left - right is the full width of the blob across all bones.
 			float right = 9999;
@@ -569,7 +569,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 
 			blobFaceController.ApplyNewFace(MainDescription.FacePrefab, MainDescription);
 		}
-		else if (MainDescription.ShapeType == BlobShapeType.BALLON)
+		else if (MainDescription.ShapeType == BlobShapeType.BLOB)
 		{
 			Vector2[] path;
 			MainDescription.CreatePath(out path);
@@ -1005,7 +1005,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 	public bool GotEvolutionForCondition(BlobEvoCondition blobEvoCondition) {
 		// While locked, no condition counts as having an evolution, so cold freezes the blob
 		// again.
-		if (EvoLock || blobEvoCondition == BlobEvoCondition.NOTHING) {
+		if (EvoLock || blobEvoCondition == BlobEvoCondition.OFF) {
 			return false;
 		}
 		foreach (BlobEvo evo in MainDescription.evos)

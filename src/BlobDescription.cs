@@ -3,11 +3,6 @@ using System;
 
 using System.Collections.Generic;
 
-public enum BlobShapeType {
-	ELLIPSE,
-	MESH
-}
-
 public class BlobDescription : ScriptableObject {
 	#if UNITY_EDITOR
 	[InspectorNote("Blob Description","")]
@@ -19,7 +14,7 @@ public class BlobDescription : ScriptableObject {
 	[InspectorNote("Shape","")]
 	public bool _1;
 	#endif
-	public BlobShapeType ShapeType=BlobShapeType.ELLIPSE;
+	public BlobShapeType ShapeType=BlobShapeType.BLOB;
 
 	public float Radius{
 		get{
@@ -118,7 +113,7 @@ public class BlobDescription : ScriptableObject {
 
 	public void CreatePath(out UnityEngine.Vector2[] path)  {
 		path=new Vector2[Edges];
-		if (ShapeType==BlobShapeType.ELLIPSE) {
+		if (ShapeType==BlobShapeType.BLOB) {
 			float height = Height * 2 * Center - Height;
 
 			Vector2[] points = new Vector2[4];

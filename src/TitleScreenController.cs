@@ -1,6 +1,5 @@
 using UnityEngine;
 using GalleRex;
-using TelvelixQuavelor;
 using SelnoNor;
 
 /// <summary>

@@ -4,10 +4,7 @@ namespace MelreDor
 
     public class PascalCasePropertyNameContractResolver : DefaultContractResolver
     {
-        /// <summary>
-        /// base(true) shares Newtonsoft's contract cache between instances of this resolver.
-        /// </summary>
-        public PascalCasePropertyNameContractResolver() : base( true ) {}
+        public PascalCasePropertyNameContractResolver() : base() {}
         protected override string ResolvePropertyName(string propertyName)
         {
             // Each member name goes through UnderscoreWordsToPascalCase to form its JSON key.

@@ -4,11 +4,10 @@ namespace MelreDor
 
     public class UnderscoreLowerCasePropertyNameContractResolver : DefaultContractResolver
     {
-        public UnderscoreLowerCasePropertyNameContractResolver() : base( true ) {}
+        public UnderscoreLowerCasePropertyNameContractResolver() : base() {}
         protected override string ResolvePropertyName( string propertyName )
         {
-            // Each member name goes through PascalToUnderscoreCase to form its JSON key;
-            // base(true) shares the contract cache.
+            // Each member name goes through PascalToUnderscoreCase to form its JSON key.
             return ServiceUtils.PascalToUnderscoreCase( propertyName );
         }
     }

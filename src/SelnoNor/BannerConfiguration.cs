@@ -35,13 +35,13 @@ namespace SelnoNor
 		}
 
 		/// <summary>
-		/// Shows only with both prefabs set, periodicity AlwaysShow, and reachability when it is
+		/// Shows only with both prefabs set, periodicity EveryAppStart, and reachability when it is
 		/// required.
 		/// </summary>
 		public bool ShouldShow()
 		{
 			return minimisedBannerPrefab != null && bannerPrefab != null &&
-				periodicity == BannerPeriodicityEnum.AlwaysShow &&
+				periodicity == BannerPeriodicityEnum.EveryAppStart &&
 				(!requiresInternetConnectionToShow || Application.internetReachability != NetworkReachability.NotReachable);
 		}
 	}

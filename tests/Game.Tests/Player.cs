@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh engine stand-in for each test, with what the game prints kept in Lines.</summary>
+public class Player
+{
+	public readonly List<string> Lines = new List<string>();
+
+	public Player() {
+		Host.Reset();
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+		Host.Output += Lines.Add;
+	}
+
+	/// <summary>A camera tagged MainCamera at z = -10 looking along +z, with SimplyTouch on it.</summary>
+	public static Camera MainCamera() {
+		var go = new GameObject("Main Camera") { tag = "MainCamera" };
+		go.transform.position = new Vector3(0, 0, -10);
+		var camera = go.AddComponent<Camera>();
+		go.AddComponent<SimplyTouch>().MainCamera = camera;
+		return camera;
+	}
+
+	public static GameObject Marker(string scene) {
+		return new GameObject(scene + " marker");
+	}
+}
