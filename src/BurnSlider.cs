@@ -69,7 +69,7 @@ public class BurnSlider : SingleBehaviour<BurnSlider> {
 		}
 
 		foreach (STTouch t in touches) {
-			if (t.State == STTouchState.Down) {
+			if (t.State == STTouchState.Press) {
 				Ray ray = mainCamera.ScreenPointToRay(t.Position);
 				RaycastHit hitInfo;
 				if (coll.Raycast(ray, out hitInfo, 100f)) {

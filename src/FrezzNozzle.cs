@@ -69,7 +69,7 @@ public class FrezzNozzle : SingleBehaviour<FrezzNozzle> {
 		} else {
 			foreach (STTouch t in touches) {
 				
-				if (t.State == STTouchState.Begin) {
+				if (t.State == STTouchState.Press) {
 					Ray ray = t.ToRay();
 
 

@@ -23,7 +23,7 @@ public class GridComponentPicker : MonoBehaviour {
 		if (touch == null) {
 			for (int i = 0; i < touches.Count; i++) {
 				if (!touches[i].Used && 
-				    touches[i].State == STTouchState.Begin) {
+				    touches[i].State == STTouchState.Press) {
 					OnNewTouch(touches[i]);
 					break;
 				}

@@ -74,7 +74,7 @@ public class LabDrag : SingleBehaviour<LabDrag> {
         else {
             foreach (STTouch t in touches) {
                 // Touches already used by other handlers are ignored.
-                if (t.State == STTouchState.Begin && !t.Used) {
+                if (t.State == STTouchState.Press && !t.Used) {
                     lastPos = (Vector3)t.Position;
                     dragDist = 0;
                     touch = t;

@@ -218,7 +218,7 @@ public class PeriodicTableCamera : SingleBehaviour<PeriodicTableCamera> {
 
         if (touch0 == null) {
             foreach (STTouch touch in touches) {
-                if (touch.State == STTouchState.Touch_Begin) {
+                if (touch.State == STTouchState.Press) {
                     OnNewTouch0(touch);
                     break;
                 }
@@ -233,7 +233,7 @@ public class PeriodicTableCamera : SingleBehaviour<PeriodicTableCamera> {
 
             foreach (STTouch touch in touches) {
                 // The second touch must differ from the one already held as touch0.
-                if (touch.State == STTouchState.Touch_Begin && touch != touch0) {
+                if (touch.State == STTouchState.Press && touch != touch0) {
                     OnNewTouch1(touch);
                     break;
                 }

@@ -236,7 +236,7 @@ public class PulldownChart : MonoBehaviour
 		{			
 				foreach( STTouch t in touches )
 				{
-					if( t.State == STTouchState.Start && !t.Used )
+					if( t.State == STTouchState.Press && !t.Used )
 					{
 						Bounds b = Collider.bounds;
 						// Bounds.Expand grows the size, so the hit area widens by 0.75 on each

@@ -42,6 +42,8 @@ public class TitleScreenController : MonoBehaviour {
 		playMusic = !PlayerPrefs.HasKey("music") || (PlayerPrefs.HasKey("music") && (PlayerPrefs.GetInt("music") != 0));
 		
 		_musicSource = GetComponent<AudioSource>();
+		// Recorded either way, so music turned on at resume fades to it.
+		_musicOriginalVolume = _musicSource.volume;
 
 		if (!playMusic)
         {
@@ -51,8 +53,6 @@ public class TitleScreenController : MonoBehaviour {
 		else
 		{
 			_musicSource.Play();
-			// The original volume is recorded only when music plays; otherwise it stays 0.
-			_musicOriginalVolume = _musicSource.volume;
 		}
 
 		ScreenFade.Instance.StartFadeIn(Color.white);

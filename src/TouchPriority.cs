@@ -19,8 +19,8 @@ public class TouchPriority
 	public static int Blob = 40;
 	
 	/// <summary>
-	/// A lower value means higher priority, so MinValue and MaxValue bound every level.
+	/// SimplyTouch serves the larger value first, so MaxValue and MinValue bound every level.
 	/// </summary>
-	public static int Highest = int.MinValue;
-	public static int Lowest = int.MaxValue;
+	public static int Highest = int.MaxValue;
+	public static int Lowest = int.MinValue;
 }

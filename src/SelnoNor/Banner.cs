@@ -112,7 +112,7 @@ namespace SelnoNor
 
 					// Only the first unused Down touch is considered; the loop breaks after it,
 					// whether or not it was taken.
-					if (touch.State == STTouchState.Down && !touch.Used) {
+					if (touch.State == STTouchState.Press && !touch.Used) {
 						Ray touchRay = TouchToRay(touch);
 						
 						// Check ray is on close button

@@ -265,7 +265,13 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
+		static readonly List<string> properties = new List<string>();
+		public static int PropertyToID(string name) {
+			int i = properties.IndexOf(name);
+			if (i < 0) { properties.Add(name); i = properties.Count - 1; }
+			return i;
+		}
+		internal static string PropertyName(int id) { return properties[id]; }
 		public static void WarmupAllShaders() { }
 	}
 
@@ -286,7 +292,9 @@ namespace UnityEngine
 		public void SetColor(string n, Color c) { values[n] = c; }
 		public Color GetColor(string n) { return Get(n, Color.white); }
 		public void SetFloat(string n, float f) { values[n] = f; }
-		public void SetFloat(int id, float f) { values["#" + id] = f; }
+		public void SetFloat(int id, float f) { SetFloat(Shader.PropertyName(id), f); }
+		public void SetColor(int id, Color c) { SetColor(Shader.PropertyName(id), c); }
+		public Color GetColor(int id) { return GetColor(Shader.PropertyName(id)); }
 		public float GetFloat(string n) { return Get(n, 0f); }
 		public void SetVector(string n, Vector4 v) { values[n] = v; }
 		public Vector4 GetVector(string n) { return Get(n, Vector4.zero); }

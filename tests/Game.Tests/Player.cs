@@ -14,6 +14,25 @@ public class Player
 		Host.Reset();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 		Host.Output += Lines.Add;
+		MelreDor.Native.Device.Reset();
+		ParentalLock.visible = false;
+		Scenes.Register();
+	}
+
+	/// <summary>Starts the game as the example does: Intro, then its first frame.</summary>
+	public void Start() {
+		Host.LoadScene("Intro");
+		Host.Frame();
+	}
+
+	public void Tap(string name) {
+		Host.Tap(Host.ScreenPointOf(GameObject.Find(name)));
+		Host.FeedInput();
+	}
+
+	/// <summary>The index of the first line that starts with text, or -1.</summary>
+	public int Line(string text) {
+		return Lines.FindIndex(l => l.StartsWith(text));
 	}
 
 	/// <summary>A camera tagged MainCamera at z = -10 looking along +z, with SimplyTouch on it.</summary>
