@@ -142,7 +142,7 @@ namespace UnityEngine
 			}
 			return found;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) {
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance = float.PositiveInfinity) {
 			return Raycast(new Ray(origin, direction), out hit, distance);
 		}
 
@@ -326,6 +326,10 @@ namespace UnityEngine
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
+		public void SetPixels(int x, int y, int w, int h, Color[] colors) {
+			for (int j = 0; j < h; j++)
+				for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]);
+		}
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
 		public void Apply() { }
 		/// <summary>Copies from the active render target (blank: the renderer draws nothing), clamped to both.</summary>
