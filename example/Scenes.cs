@@ -5,19 +5,50 @@ using UnityEngine;
 /// One builder per scene: the GameObjects that the scene's scripts look up, with the game's own
 /// components and the fields a scene file would set. Art and sound are blank placeholders.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
 	/// <summary>Registers every scene and the loader of blank placeholders.</summary>
 	public static void Register() {
 		Resources.Loader = Placeholder;
 		Host.RegisterScene("Intro", Intro);
 		Host.RegisterScene("TitleScreen", TitleScreen);
+		Host.RegisterScene("Lab", Lab);
+		BlobPrefabs();
+		// The save state lives in one tracker for the whole run.
+		if (EvolutionTracker.Instance == null) ScriptableObject.CreateInstance<EvolutionTracker>();
 	}
 
-	/// <summary>Sounds are silent clips of a second, named by their path.</summary>
+	/// <summary>Sounds are silent clips of a second and meshes a unit square, named by their path.</summary>
 	static UnityEngine.Object Placeholder(string path, Type type) {
-		if (path.StartsWith("Audio/")) return new AudioClip(path.Substring(path.LastIndexOf('/') + 1), 1f);
+		string name = path.Substring(path.LastIndexOf('/') + 1);
+		if (path.StartsWith("Audio/")) return new AudioClip(name, 1f);
+		if (path.StartsWith("Meshes/")) {
+			var mesh = new Mesh { name = name };
+			mesh.vertices = new[] { new Vector3(-0.5f, -0.5f), new Vector3(0.5f, -0.5f), new Vector3(0.5f, 0.5f), new Vector3(-0.5f, 0.5f) };
+			mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+			mesh.RecalculateBounds();
+			return mesh;
+		}
 		return null;
+	}
+
+	static Material Blank() { return new Material((Shader)null); }
+	static AudioClip Sound(string path) { return (AudioClip)Resources.Load("Audio/" + path); }
+
+	/// <summary>An AudioSource that waits to be played, as the scenes' sources do.</summary>
+	static AudioSource Source(GameObject go, string clip, bool loop = false) {
+		var source = go.AddComponent<AudioSource>();
+		source.clip = Sound(clip);
+		source.playOnAwake = false;
+		source.loop = loop;
+		return source;
+	}
+
+	static T Box<T>(GameObject go, Vector3 size, bool trigger = false) where T : Component {
+		var box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = trigger;
+		return go.AddComponent<T>();
 	}
 
 	public static GameObject Create(string name, Transform parent = null, Vector3 position = default(Vector3)) {
@@ -27,7 +58,7 @@ public static class Scenes
 		return go;
 	}
 
-	static Animation Clips(GameObject go, params object[] nameLengthPairs) {
+	public static Animation Clips(GameObject go, params object[] nameLengthPairs) {
 		var anim = go.AddComponent<Animation>();
 		anim.playAutomatically = false;
 		for (int i = 0; i < nameLengthPairs.Length; i += 2)
@@ -36,7 +67,7 @@ public static class Scenes
 	}
 
 	/// <summary>A perspective camera tagged MainCamera at z = -10, with SimplyTouch on it.</summary>
-	static Camera MainCamera() {
+	public static Camera MainCamera() {
 		var go = Create("Main Camera", null, new Vector3(0, 0, -10));
 		go.tag = "MainCamera";
 		var camera = go.AddComponent<Camera>();
@@ -55,10 +86,7 @@ public static class Scenes
 		camera.gameObject.AddComponent<TitleCamera>();
 
 		var title = Create("TitleScreen");
-		var music = title.AddComponent<AudioSource>();
-		music.clip = (AudioClip)Resources.Load("Audio/music/titleMusic");
-		music.playOnAwake = false;
-		music.loop = true;
+		Source(title, "music/titleMusic", true);
 		var controller = title.AddComponent<TitleScreenController>();
 
 		var play = Create("PlayButton", null, new Vector3(0, -2, 0));

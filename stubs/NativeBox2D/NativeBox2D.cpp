@@ -161,7 +161,7 @@ b2Fixture* AddPolygonShape(b2Body* b, const Vec2* verts, int count, const ShapeD
 }
 void DestroyFixture(b2Body* b, b2Fixture* f) { if (b && f) b->DestroyFixture(f); }
 void SetFilterData(b2Fixture* f, int cat, int mask, int group) { if (f) f->SetFilterData(Filter(cat, mask, group)); }
-void SetDensity(b2Fixture* f, float v) { if (f) { f->SetDensity(v); f->GetBody()->ResetMassData(); } }
+void SetDensity(b2Fixture* f, float v) { if (f) f->SetDensity(v); }
 void SetFriction(b2Fixture* f, float v) { if (f) f->SetFriction(v); }
 void SetRestitution(b2Fixture* f, float v) { if (f) f->SetRestitution(v); }
 

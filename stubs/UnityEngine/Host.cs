@@ -192,7 +192,12 @@ namespace UnityEngine
 	{
 		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform = RuntimePlatform.Android;
-		public static string persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
+		static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
+		/// <summary>The device's folder for the game's files; it always exists there.</summary>
+		public static string persistentDataPath {
+			get { System.IO.Directory.CreateDirectory(dataPath); return dataPath; }
+			set { dataPath = value; }
+		}
 		public static int targetFrameRate = -1;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string loadedLevelName { get; internal set; }

@@ -136,19 +136,50 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Values[key] = value; Save(); }
 	}
 
-	/// <summary>Objects the host registers by path, then a loader the host sets for data files.</summary>
+	/// <summary>Objects the host registers by path; then data files Root/path.json, each an asset
+	/// whose "m_Script" names its class and whose other members are its fields (a string stands
+	/// for another resource by path); then the host's Loader of placeholders.</summary>
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 		public static Func<string, Type, Object> Loader;
+		public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static void Register(string path, Object asset) { registered[path] = asset; }
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static Object Load(string path, Type type) {
 			Object o;
-			if (registered.TryGetValue(path, out o) && type.IsInstanceOfType(o)) return o;
-			o = Loader != null ? Loader(path, type) : null;
+			if (registered.TryGetValue(path, out o)) return type.IsInstanceOfType(o) ? o : null;
+			string file = Path.Combine(Root, path + ".json");
+			o = File.Exists(file) ? Asset(path, File.ReadAllText(file)) : Loader != null ? Loader(path, type) : null;
 			if (o != null) registered[path] = o;
-			return o;
+			return type.IsInstanceOfType(o) ? o : null;
+		}
+		static Object Asset(string path, string json) {
+			var data = Newtonsoft.Json.Linq.JObject.Parse(json);
+			string script = (string)data["m_Script"];
+			Type type = null;
+			foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+				foreach (var t in a.GetTypes()) if (t.Name == script && typeof(Object).IsAssignableFrom(t)) type = t;
+			var asset = (Object)Activator.CreateInstance(type, true);
+			data.Remove("m_Script");
+			var settings = new Newtonsoft.Json.JsonSerializerSettings { Converters = { new ByPath() } };
+			Newtonsoft.Json.JsonConvert.PopulateObject(data.ToString(), asset, settings);
+			asset.name = Path.GetFileName(path);
+			if (asset is ScriptableObject) Host.Enable((ScriptableObject)asset);
+			return asset;
+		}
+		/// <summary>A reference to another resource, written as its path.</summary>
+		class ByPath : Newtonsoft.Json.JsonConverter
+		{
+			public override bool CanConvert(Type t) { return typeof(Object).IsAssignableFrom(t); }
+			public override bool CanWrite { get { return false; } }
+			public override object ReadJson(Newtonsoft.Json.JsonReader reader, Type t, object existing, Newtonsoft.Json.JsonSerializer s) {
+				if (reader.Value == null) return null;
+				Object o = Load((string)reader.Value, typeof(Object));
+				if (o is GameObject && typeof(Component).IsAssignableFrom(t)) return ((GameObject)o).GetComponent(t);
+				return t.IsInstanceOfType(o) ? o : null;
+			}
+			public override void WriteJson(Newtonsoft.Json.JsonWriter w, object v, Newtonsoft.Json.JsonSerializer s) { }
 		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static void UnloadUnusedAssets() { }

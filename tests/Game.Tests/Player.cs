@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,9 +11,26 @@ public class Player
 {
 	public readonly List<string> Lines = new List<string>();
 
-	public Player() {
+	static Dictionary<FieldInfo, object> initialStatics;
+
+	/// <summary>Sets the game's static fields back to their first values, as in a new process.</summary>
+	static void FreshStatics() {
+		bool first = initialStatics == null;
+		if (first) initialStatics = new Dictionary<FieldInfo, object>();
+		foreach (var type in typeof(BlobController).Assembly.GetTypes()) {
+			if (type.ContainsGenericParameters) continue;
+			foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+				if (f.IsLiteral || f.IsInitOnly) continue;
+				if (first) initialStatics[f] = f.GetValue(null);
+				else f.SetValue(null, initialStatics[f]);
+			}
+		}
+	}
+
+	public Player(string dataPath = null) {
 		Host.Reset();
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+		FreshStatics();
+		Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 		Host.Output += Lines.Add;
 		MelreDor.Native.Device.Reset();
 		ParentalLock.visible = false;
