@@ -170,17 +170,17 @@ public static partial class Scenes
 		chartCamera.orthographic = true;
 		chartCamera.orthographicSize = 10;
 		chartCamera.depth = 1;
-		var chart = Create("Chart", null, new Vector3(100, 16, 0));
+		var chart = Create("Chart", null, new Vector3(100, 10.5f, 0));
 		Source(chart, "curtainMove");
-		var handle = Create("ChartHandle", chart.transform, new Vector3(0, -7, 0));
+		var handle = Create("ChartHandle", chart.transform, new Vector3(0, -2, 0));
 		handle.AddComponent<BoxCollider>().size = new Vector3(3, 1, 1);
 		var pull = chart.AddComponent<PulldownChart>();
 		pull.OrthographicCamera = chartCamera;
 		pull.Collider = handle.GetComponent<BoxCollider>();
-		pull.StageBottom = Create("StageBottom", chart.transform, new Vector3(0, -8, 0)).transform;
+		pull.StageBottom = Create("StageBottom", chart.transform, new Vector3(0, -2, 0)).transform;
 		var screenHandle = Create("ScreenHandle", chart.transform).AddComponent<ScreenHandle>();
-		screenHandle.HandleStartTransform = Create("HandleStart", chart.transform, new Vector3(0, -6, 0)).transform;
-		screenHandle.HandleEnd = Create("HandleEnd", chart.transform, new Vector3(0, -7, 0));
+		screenHandle.HandleStartTransform = Create("HandleStart", chart.transform, new Vector3(0, -1.5f, 0)).transform;
+		screenHandle.HandleEnd = Create("HandleEnd", chart.transform, new Vector3(0, -2, 0));
 		screenHandle.HandleEnd.AddComponent<Rigidbody>();
 		pull.ScreenHandle = screenHandle;
 	}

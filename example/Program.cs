@@ -22,7 +22,7 @@ public static class Program
 			if (error != null) Console.WriteLine("? " + error);
 		}
 		if (!Host.QuitRequested) Host.Run(1);
-		Host.Shutdown();
+		Scenes.Quit();
 		return 0;
 	}
 

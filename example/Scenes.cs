@@ -18,6 +18,12 @@ public static partial class Scenes
 		if (EvolutionTracker.Instance == null) ScriptableObject.CreateInstance<EvolutionTracker>();
 	}
 
+	/// <summary>Ends the game as quitting does: every object is destroyed, and the save with it.</summary>
+	public static void Quit() {
+		Host.Shutdown();
+		if (EvolutionTracker.Instance != null) UnityEngine.Object.DestroyImmediate(EvolutionTracker.Instance);
+	}
+
 	/// <summary>Sounds are silent clips of a second and meshes a unit square, named by their path.</summary>
 	static UnityEngine.Object Placeholder(string path, Type type) {
 		string name = path.Substring(path.LastIndexOf('/') + 1);

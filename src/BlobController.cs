@@ -184,7 +184,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 		}
 
 		if (StatusData.Frozzen && b2IceBlob != null) {
-			ShadowWidth = b2MeshBlob.Width;
+			ShadowWidth = b2IceBlob.Width;
 			center = currentB2Blob.Center;
 		}
 		else if (MainDescription.ShapeType == BlobShapeType.BLOB) {
@@ -389,7 +389,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 		RebuildShader();
 		AudioManager.Play("elementEvolves");
 		
-		bool firstTimeEvolved = EvolutionTracker.Instance.ElementHasBeenEvolved(evoDescription.AtomicNumber);
+		bool firstTimeEvolved = !EvolutionTracker.Instance.ElementHasBeenEvolved(evoDescription.AtomicNumber);
 		if (OnBlobEvo != null) {
 			OnBlobEvo(MainDescription);
 		}
@@ -486,7 +486,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 				r = 0.9f;
 			} else {
 				float diffR = r-0.9f;
-				diffR *= Mathf.Min(1-bounceHits/MaxBounce);
+				diffR *= Mathf.Max(0, 1-bounceHits/MaxBounce);
 				r = 0.9f + diffR;
 			}
 		}

@@ -159,7 +159,7 @@ public class BlobGasController  {
 			}
 		}
 		
-		Mathf.LerpAngle(Angle, Vec2.Angle((Vector2)Velocity), 1); 
+		Angle = Mathf.LerpAngle(Angle, Vec2.Angle((Vector2)Velocity), 1); 
 	}
 
 	public void Destroy(){

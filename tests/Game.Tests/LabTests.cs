@@ -30,4 +30,109 @@ public class LabTests
 		for (int i = 0; i < 30; i++) { Host.Frame(); top = Mathf.Max(top, Blob().position.y); }
 		Assert.True(top > rest + 1f);
 	}
+
+	static Vector2 At(GameObject go) { return Host.ScreenPointOf(go); }
+
+	[Fact]
+	public void DragMovesTheBlobAndReleaseThrowsIt() {
+		Returning("S");
+		Host.LoadScene("Lab");
+		Host.Run(3);
+		float rest = Blob().position.y;
+		Vector2 from = At(Blob().gameObject);
+		Host.Drag(from, from + new Vector2(0, 200), 30);
+		Host.FeedInput();
+		Assert.True(Blob().position.y > rest + 1f);
+		Assert.False(BlobDrag.Instance.Draging);
+		float top = 0;
+		for (int i = 0; i < 15; i++) { Host.Frame(); top = Mathf.Max(top, Blob().position.y); }
+		Assert.True(top > rest + 2f);
+		Host.Run(4);
+		Assert.InRange(Blob().position.y, rest - 0.5f, rest + 0.5f);
+	}
+
+	[Fact]
+	public void AToyComesOutOfTheBoxAndCanBeThrown() {
+		current = Returning("S");
+		Host.LoadScene("Lab");
+		Host.Run(2);
+		player().Tap("ToyBox");
+		Host.Run(2);
+		var toy = Object.FindObjectOfType<ToyDrag>();
+		Assert.NotNull(toy);
+		Vector3 before = toy.transform.position;
+		Vector2 from = At(toy.gameObject);
+		Host.Drag(from, from + new Vector2(200, 200), 20);
+		Host.FeedInput();
+		Assert.True(toy.transform.position.y > before.y + 1f);
+		Assert.True(toy.transform.position.x > before.x + 1f);
+		Host.Frame();
+		Assert.False(toy.Draging);
+	}
+
+	static Player current;
+	static Player player() { return current; }
+
+	[Fact]
+	public void ToolButtonsLeadToToolsAndBackLeadsHome() {
+		current = Returning("S");
+		Host.RegisterScene("Freezer", () => Player.Marker("Freezer"));
+		Host.LoadScene("Lab");
+		Host.Run(2);
+		player().Tap("Freezer");
+		Host.Run(3);
+		Assert.Equal("Freezer", Application.loadedLevelName);
+		Assert.Contains("sound selectTool", player().Lines);
+		Host.LoadScene("Lab");
+		Host.Run(2);
+		player().Tap("BackButton");
+		Host.Run(3);
+		Assert.Equal("TitleScreen", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void PullingTheChartDownLoadsThePeriodicTable() {
+		current = Returning("S");
+		Host.RegisterScene("PeriodicTable", () => Player.Marker("PeriodicTable"));
+		Host.LoadScene("Lab");
+		Host.Run(2);
+		Vector2 handle = At(GameObject.Find("ChartHandle"));
+		Host.Drag(handle, handle - new Vector2(0, 400), 20);
+		Host.FeedInput();
+		Host.Run(4);
+		Assert.Equal("PeriodicTable", Application.loadedLevelName);
+		Assert.Contains("sound curtainDown", player().Lines);
+	}
+
+	[Fact]
+	public void ProgressIsKeptAcrossRunsAndDeletedOnRequest() {
+		var first = Returning("S");
+		string data = Application.persistentDataPath;
+		Host.LoadScene("Lab");
+		Host.Run(1);
+		BlobController.Instance.ChangeBlobDescription("Cl");
+		EvolutionTracker.Instance.EvolveElement(17);
+		Scenes.Quit();
+
+		new Player(data);
+		Host.LoadScene("Lab");
+		Host.Run(1);
+		Assert.Equal("Cl", BlobController.Instance.MainDescription.name);
+		Assert.True(EvolutionTracker.Instance.ElementHasBeenEvolved(17));
+		PlayerPrefs.SetInt("delete_progress", 1);
+		Host.Pause(true);
+		Host.Pause(false);
+		Assert.Equal(0, PlayerPrefs.GetInt("delete_progress"));
+		Assert.False(EvolutionTracker.Instance.ElementHasBeenEvolved(17));
+		Host.LoadScene("Lab");
+		Assert.Equal("H", BlobController.Instance.MainDescription.name);
+		Scenes.Quit();
+
+		new Player(data);
+		PlayerPrefs.SetInt("delete_progress", 1);
+		Host.LoadScene("Lab");
+		Host.Run(1);
+		Host.LoadScene("Lab");
+		Assert.Equal("P", BlobController.Instance.MainDescription.name);
+	}
 }

@@ -47,4 +47,47 @@ public class PhysicsTests
 		Assert.Equal(new[] { CollisionTag.Blob + ">" + CollisionTag.Ground }, recorder.Begins);
 		Assert.InRange(recorder.Point.y, -0.1f, 0.1f);
 	}
+
+	static B2DBlob SoftBlob(Vector3 at) {
+		B2DBlob blob = null;
+		Host.Build(() => {
+			new GameObject("World").AddComponent<B2DWorld>();
+			Box("Ground", new Vector3(0, -1, 0), new Vector3(40, 2, 1), BodyType.STATIC_BODY, CollisionTag.Ground);
+			blob = new GameObject("Blob").AddComponent<B2DBlob>();
+		});
+		// The core and its shields keep out of the bones' way, as the lab sets them.
+		blob.CoreCatogoryBits = 2;
+		blob.BoneCatogoryBits = 4;
+		blob.BoneMaskBits = 1;
+		blob.ToyShieldMaskBits = blob.ToyShield2MaskBits = 16;
+		var description = (BlobDescription)Resources.Load("Elements/S");
+		Vector2[] path;
+		description.CreatePath(out path);
+		blob.BuildBlob(description, path, at);
+		return blob;
+	}
+
+	[Fact]
+	public void BlobRingHoldsTogetherAsItFalls() {
+		new Player();
+		var blob = SoftBlob(new Vector3(0, 6, 0));
+		Host.Run(3);
+		Assert.InRange(blob.Center.y, 0.5f, 3f);
+		foreach (B2BlobBone bone in blob.BlobBones)
+			Assert.InRange((bone.LastPos - blob.Center).magnitude, 0.5f, 3f);
+	}
+
+	[Fact]
+	public void MouseJointDragsTowardItsTarget() {
+		new Player();
+		var blob = SoftBlob(new Vector3(0, 2, 0));
+		Host.Run(1);
+		blob.MouseTarget = new Vector2(4, 5);
+		blob.StartDrag(blob.Center);
+		Host.Run(2);
+		Assert.True((blob.Center - new Vector2(4, 5)).magnitude < 1.5f);
+		blob.StopDrag();
+		Host.Run(3);
+		Assert.True(blob.Center.y < 3f);
+	}
 }
