@@ -24,6 +24,7 @@ public static partial class Scenes
 		tail.AddComponent<MeshRenderer>().material = Blank();
 		Resources.Register("Blob/GasTail", tail);
 
+		IceBlock();
 		foreach (string effect in new[] { "EvolvingEffect", "EvolvingEffectTrailing" }) {
 			var go = Host.Prefab(effect);
 			go.AddComponent<ParticleSystem>().loop = false;
@@ -139,7 +140,7 @@ public static partial class Scenes
 		}
 
 		ToyBox(new Vector3(5, -3, 0));
-		Chart(camera);
+		Chart();
 	}
 
 	static void ToyBox(Vector3 at) {
@@ -165,7 +166,7 @@ public static partial class Scenes
 	}
 
 	/// <summary>The periodic table's chart, seen through its own orthographic camera far to the side.</summary>
-	static void Chart(Camera main) {
+	static PulldownChart Chart() {
 		var chartCamera = Create("ChartCamera", null, new Vector3(100, 0, -10)).AddComponent<Camera>();
 		chartCamera.orthographic = true;
 		chartCamera.orthographicSize = 10;
@@ -183,5 +184,6 @@ public static partial class Scenes
 		screenHandle.HandleEnd = Create("HandleEnd", chart.transform, new Vector3(0, -2, 0));
 		screenHandle.HandleEnd.AddComponent<Rigidbody>();
 		pull.ScreenHandle = screenHandle;
+		return pull;
 	}
 }

@@ -13,6 +13,12 @@ public static partial class Scenes
 		Host.RegisterScene("Intro", Intro);
 		Host.RegisterScene("TitleScreen", TitleScreen);
 		Host.RegisterScene("Lab", Lab);
+		Host.RegisterScene("Burner", Burner);
+		Host.RegisterScene("Freezer", Freezer);
+		Host.RegisterScene("Spinner", Spinner);
+		Host.RegisterScene("Oscillator", Oscillator);
+		Host.RegisterScene("Mixer", Mixer);
+		Host.RegisterScene("Congratulations", Congratulations);
 		BlobPrefabs();
 		// The save state lives in one tracker for the whole run.
 		if (EvolutionTracker.Instance == null) ScriptableObject.CreateInstance<EvolutionTracker>();

@@ -57,7 +57,8 @@ public class OscillatorMic : SingleBehaviour<OscillatorMic>
 
 	void Update () 
 	{
-		
+		if(animationTimer > 0)
+			animationTimer -= Time.deltaTime;
 	}
 	
 	public void Activate()

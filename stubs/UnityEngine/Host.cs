@@ -14,8 +14,9 @@ namespace UnityEngine
 		static float fixedAccum;
 		static int nextFinger;
 
-		/// <summary>Length of one frame in seconds.</summary>
+		/// <summary>Length of one frame in seconds, unless the game sets Application.targetFrameRate.</summary>
 		public static float FrameTime = 1f / 30f;
+		static float Step { get { return Application.targetFrameRate > 0 ? 1f / Application.targetFrameRate : FrameTime; } }
 		/// <summary>Every line the game prints (scene loads, log lines, sounds, quit) goes here.</summary>
 		public static event Action<string> Output;
 		public static bool QuitRequested { get; internal set; }
@@ -29,7 +30,7 @@ namespace UnityEngine
 			Engine.Clear();
 			scenes.Clear(); touchFrames.Clear(); keys.Clear(); Resources.registered.Clear();
 			Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
-			fixedAccum = 0; QuitRequested = false; Output = null; Application.loadedLevelName = null;
+			fixedAccum = 0; QuitRequested = false; Output = null; Application.loadedLevelName = null; Application.targetFrameRate = -1;
 		}
 
 		public static void RegisterScene(string name, Action builder) { scenes[name] = builder; }
@@ -48,7 +49,7 @@ namespace UnityEngine
 
 		/// <summary>Runs one frame of the player loop.</summary>
 		public static void Frame() {
-			Time.BeginFrame(FrameTime);
+			Time.BeginFrame(Step);
 			Input.BeginFrame(touchFrames.Count > 0 ? touchFrames.Dequeue() : new Touch[0], keys);
 			keys.Clear();
 			Engine.Starts();
@@ -75,20 +76,22 @@ namespace UnityEngine
 		}
 		/// <summary>Runs frames for the given seconds of game time.</summary>
 		public static void Run(float seconds) {
-			for (float t = 0; t < seconds - 1e-4f && !QuitRequested; t += FrameTime) Frame();
+			for (float t = 0; t < seconds - 1e-4f && !QuitRequested; t += Step) Frame();
 		}
 
 		/// <summary>A tap: the touch begins, stays for a frame, then ends, each in its own frame.</summary>
 		public static void Tap(Vector2 at) { Drag(at, at, 2); }
 		/// <summary>A finger put down at from, moved to to over the given frames, then lifted.</summary>
-		public static void Drag(Vector2 from, Vector2 to, int frames) {
+		public static void Drag(Vector2 from, Vector2 to, int frames) { Drag(new[] { from, to }, frames); }
+		/// <summary>A finger put down at the first point, moved through the others, then lifted.</summary>
+		public static void Drag(Vector2[] path, int framesPerSegment) {
 			int id = nextFinger++;
-			touchFrames.Enqueue(new[] { new Touch(id, from, TouchPhase.Began) });
-			for (int i = 1; i <= frames; i++) {
-				Vector2 p = Vector2.Lerp(from, to, (float)i / frames);
-				touchFrames.Enqueue(new[] { new Touch(id, p, from == to ? TouchPhase.Stationary : TouchPhase.Moved) });
-			}
-			touchFrames.Enqueue(new[] { new Touch(id, to, TouchPhase.Ended) });
+			touchFrames.Enqueue(new[] { new Touch(id, path[0], TouchPhase.Began) });
+			for (int s = 1; s < path.Length; s++)
+				for (int i = 1; i <= framesPerSegment; i++)
+					touchFrames.Enqueue(new[] { new Touch(id, Vector2.Lerp(path[s - 1], path[s], (float)i / framesPerSegment),
+						path[s - 1] == path[s] ? TouchPhase.Stationary : TouchPhase.Moved) });
+			touchFrames.Enqueue(new[] { new Touch(id, path[path.Length - 1], TouchPhase.Ended) });
 		}
 		/// <summary>Runs frames until every queued touch has been fed.</summary>
 		public static void FeedInput() { while (touchFrames.Count > 0 && !QuitRequested) Frame(); }

@@ -40,12 +40,12 @@ public class LabTests
 		Host.Run(3);
 		float rest = Blob().position.y;
 		Vector2 from = At(Blob().gameObject);
-		Host.Drag(from, from + new Vector2(0, 200), 30);
+		Host.Drag(from, from + new Vector2(0, 200), 60);
 		Host.FeedInput();
 		Assert.True(Blob().position.y > rest + 1f);
 		Assert.False(BlobDrag.Instance.Draging);
 		float top = 0;
-		for (int i = 0; i < 15; i++) { Host.Frame(); top = Mathf.Max(top, Blob().position.y); }
+		for (int i = 0; i < 30; i++) { Host.Frame(); top = Mathf.Max(top, Blob().position.y); }
 		Assert.True(top > rest + 2f);
 		Host.Run(4);
 		Assert.InRange(Blob().position.y, rest - 0.5f, rest + 0.5f);
@@ -62,7 +62,7 @@ public class LabTests
 		Assert.NotNull(toy);
 		Vector3 before = toy.transform.position;
 		Vector2 from = At(toy.gameObject);
-		Host.Drag(from, from + new Vector2(200, 200), 20);
+		Host.Drag(from, from + new Vector2(200, 200), 40);
 		Host.FeedInput();
 		Assert.True(toy.transform.position.y > before.y + 1f);
 		Assert.True(toy.transform.position.x > before.x + 1f);
