@@ -55,14 +55,17 @@ public static partial class Scenes
 	}
 
 	/// <summary>The world, the room and the blob: what every scene with the blob holds.</summary>
-	public static BlobController Room(Vector3 blobAt, string element = "P") {
-		new GameObject("B2DWorld").AddComponent<B2DWorld>();
-		Wall("Ground", new Vector3(0, -5, 0), new Vector3(40, 2, 1), CollisionTag.Ground);
-		Wall("Roof", new Vector3(0, 9, 0), new Vector3(40, 2, 1), CollisionTag.Roof);
-		Wall("LeftWall", new Vector3(-17, 2, 0), new Vector3(2, 16, 1), CollisionTag.Wall);
-		Wall("RightWall", new Vector3(17, 2, 0), new Vector3(2, 16, 1), CollisionTag.Wall);
+	public static BlobController Room(Vector3 blobAt, string element = "P") { return Room(blobAt, Vector3.zero, element); }
 
-		var blob = Create("Blob", null, blobAt);
+	/// <summary>The room moved by offset, with the blob at blobAt in it.</summary>
+	static BlobController Room(Vector3 blobAt, Vector3 offset, string element) {
+		new GameObject("B2DWorld").AddComponent<B2DWorld>();
+		Wall("Ground", offset + new Vector3(0, -5, 0), new Vector3(40, 2, 1), CollisionTag.Ground);
+		Wall("Roof", offset + new Vector3(0, 9, 0), new Vector3(40, 2, 1), CollisionTag.Roof);
+		Wall("LeftWall", offset + new Vector3(-17, 2, 0), new Vector3(2, 16, 1), CollisionTag.Wall);
+		Wall("RightWall", offset + new Vector3(17, 2, 0), new Vector3(2, 16, 1), CollisionTag.Wall);
+
+		var blob = Create("Blob", null, offset + blobAt);
 		blob.tag = "Blob";
 		blob.AddComponent<SphereCollider>().radius = 1f;
 		var bc = blob.AddComponent<BlobController>();

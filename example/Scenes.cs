@@ -19,6 +19,7 @@ public static partial class Scenes
 		Host.RegisterScene("Oscillator", Oscillator);
 		Host.RegisterScene("Mixer", Mixer);
 		Host.RegisterScene("Congratulations", Congratulations);
+		Host.RegisterScene("PeriodicTable", PeriodicTable);
 		BlobPrefabs();
 		// The save state lives in one tracker for the whole run.
 		if (EvolutionTracker.Instance == null) ScriptableObject.CreateInstance<EvolutionTracker>();

@@ -252,10 +252,9 @@ namespace UnityEngine
 				result.name = go.name + "(Clone)";
 				result.transform.localPosition = pos ?? go.transform.position;
 				result.transform.localRotation = rot ?? go.transform.rotation;
-				result.transform.localScale = go.transform.lossyScale;
 				foreach (var pair in map) {
 					var src = pair.Key as Component;
-					if (src == null) continue;
+					if (src == null || src is Transform) continue;
 					CopyFields(src, pair.Value, map, src.GetType(), src is MonoBehaviour ? typeof(MonoBehaviour) : typeof(Component));
 					((Component)pair.Value).OnCloned(src);
 				}
@@ -265,6 +264,9 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map) {
 			var copy = new GameObject(src.name) { tag = src.tag, isStatic = src.isStatic, layer = src.layer };
 			copy.activeSelfFlag = src.activeSelfFlag;
+			copy.transform.localPosition = src.transform.localPosition;
+			copy.transform.localRotation = src.transform.localRotation;
+			copy.transform.localScale = src.transform.localScale;
 			map[src] = copy;
 			map[src.transform] = copy.transform;
 			if (parent != null) {

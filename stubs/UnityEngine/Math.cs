@@ -309,6 +309,8 @@ namespace UnityEngine
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int f) { return Math.Abs(f); }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static float Min(params float[] v) { float r = v[0]; for (int i = 1; i < v.Length; i++) if (v[i] < r) r = v[i]; return r; }
 		public static int Min(int a, int b) { return Math.Min(a, b); }
 		public static float Max(params float[] v) { float r = v[0]; for (int i = 1; i < v.Length; i++) if (v[i] > r) r = v[i]; return r; }

@@ -5,11 +5,12 @@ using Xunit;
 public class LabTests
 {
 	/// <summary>A player whose save says the game has started before, with this element last used.</summary>
-	public static Player Returning(string element) {
+	public static Player Returning(string element, params int[] evolved) {
 		string data = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		File.WriteAllText(Path.Combine(data, "PersistentData.xml"),
-			"<PersistentData FirstStart=\"true\" ResetCount=\"0\" LastUsedElement=\"" + element + "\"><EvolvedElements /></PersistentData>");
+			"<PersistentData FirstStart=\"true\" ResetCount=\"0\" LastUsedElement=\"" + element + "\"><EvolvedElements>" +
+			string.Concat(System.Array.ConvertAll(evolved, n => "<AtomicNumber>" + n + "</AtomicNumber>")) + "</EvolvedElements></PersistentData>");
 		return new Player(data);
 	}
 
