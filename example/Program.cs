@@ -4,8 +4,10 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The start: points persistentDataPath at a folder (GAME_DATA, else ./game-data), registers the
-/// scene builders, loads Intro and runs frames. Input lines on standard input:
+/// The start: points persistentDataPath at a folder (GAME_DATA, else ./game-data), serves the
+/// banner's server overrides from banner-dates.json in that folder on this machine, registers the
+/// scene builders, loads Intro and runs frames. BANNER_TARGET (WebView, Video, Store) sets where
+/// the banner leads. Input lines on standard input:
 ///   wait S | tap NAME | tap X Y | drag X1 Y1 X2 Y2 | key Escape | pause | resume
 ///   gate pass | gate fail | webview close | setting KEY 0|1 | screen W H
 /// </summary>
@@ -13,6 +15,9 @@ public static class Program
 {
 	public static int Main(string[] args) {
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.GetFullPath("game-data");
+		using var server = new FileServer(Path.Combine(Application.persistentDataPath, "banner-dates.json"));
+		Scenes.PointBannerServerAt(server.Address);
+		Enum.TryParse(Environment.GetEnvironmentVariable("BANNER_TARGET") ?? "WebView", out Scenes.BannerTarget);
 		Scenes.Register();
 		Host.LoadScene("Intro");
 		Host.Frame();

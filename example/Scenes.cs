@@ -120,5 +120,7 @@ public static partial class Scenes
 
 		var logo = Create("Logo", null, new Vector3(0, 3, 0));
 		logo.AddComponent<Logo>().animation = Clips(logo, "LogoIntro", 1.5f, "LogoBump", 0.5f);
+
+		CrossPromoBanner();
 	}
 }

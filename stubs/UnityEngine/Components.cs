@@ -425,9 +425,9 @@ namespace UnityEngine
 		public bool Play(string n) {
 			var s = this[n];
 			if (s == null) return false;
-			foreach (var o in States.Values) if (o != s) o.playing = false;
+			foreach (var o in States.Values) if (o != s) { o.playing = false; o.time = 0; }
 			queue.Clear();
-			s.time = 0;
+			// A stopped state starts from its own time (0 unless set); a playing one goes on.
 			s.playing = true;
 			return true;
 		}

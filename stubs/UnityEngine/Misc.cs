@@ -240,7 +240,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>A real HTTP GET. Hosts maps a host name to host:port on this machine (plain http),
-	/// also read from the setting UNITY_WWW_HOSTS ("name=127.0.0.1:8080,...").</summary>
+	/// also read from the setting UNITY_WWW_HOSTS ("name=127.0.0.1:8080,..."). The frames do not
+	/// run in real time, so the request is waited for when its state is first asked.</summary>
 	public sealed class WWW : IDisposable
 	{
 		public static readonly Dictionary<string, string> Hosts = new Dictionary<string, string>();
@@ -271,7 +272,7 @@ namespace UnityEngine
 				return "";
 			}
 		}
-		public bool isDone { get { return task.IsCompleted; } }
+		public bool isDone { get { task.Wait(); return true; } }
 		public string error { get { task.Wait(); return err; } }
 		public string text { get { return task.Result; } }
 		public void Dispose() { }

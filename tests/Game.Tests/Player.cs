@@ -34,6 +34,9 @@ public class Player
 		Host.Output += Lines.Add;
 		MelreDor.Native.Device.Reset();
 		ParentalLock.visible = false;
+		// No banner server listens here unless a test starts one.
+		Scenes.PointBannerServerAt("127.0.0.1:9");
+		Scenes.BannerTarget = SelnoNor.BannerTarget.WebView;
 		Scenes.Register();
 	}
 

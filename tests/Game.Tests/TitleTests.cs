@@ -24,10 +24,11 @@ public class TitleTests
 	public void PlayAfterTheIntroLeadsToTheLab() {
 		var player = new Player();
 		Host.RegisterScene("Lab", () => Player.Marker("Lab"));
+		PlayerPrefs.SetInt(MelreDor.Promo.PromoPrefsKey, 0);
 		player.Start();
 		Host.Run(2);
 		Assert.Contains("sound titleMusic", player.Lines);
-		Assert.Equal(-1, player.Line("device show grow tool"));
+		Assert.DoesNotContain("device show grow tool", player.Lines);
 		player.Tap("PlayButton");
 		Host.Run(1.5f);
 		Assert.Contains("device show grow tool", player.Lines);
