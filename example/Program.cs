@@ -10,11 +10,14 @@ using UnityEngine;
 /// the banner leads. Input lines on standard input:
 ///   wait S | tap NAME | tap X Y | drag X1 Y1 X2 Y2 | key Escape | pause | resume
 ///   gate pass | gate fail | webview close | setting KEY 0|1 | screen W H
+///   type TEXT (into the text field shown) | press TEXT (the button shown) | load SCENE
 /// </summary>
 public static class Program
 {
 	public static int Main(string[] args) {
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.GetFullPath("game-data");
+		// The game's own files (the photo booth's pictures) go to its folder.
+		Directory.SetCurrentDirectory(Application.persistentDataPath);
 		using var server = new FileServer(Path.Combine(Application.persistentDataPath, "banner-dates.json"));
 		Scenes.PointBannerServerAt(server.Address);
 		Enum.TryParse(Environment.GetEnvironmentVariable("BANNER_TARGET") ?? "WebView", out Scenes.BannerTarget);
@@ -78,6 +81,18 @@ public static class Program
 				return null;
 			case "setting":
 				if (!MelreDor.AndroidSettings.Change(w[1], w[2] == "1")) return "no setting " + w[1];
+				return null;
+			case "type":
+				Host.TypeText(line.Substring(5));
+				Host.Frame();
+				return null;
+			case "press":
+				Host.PressButton(line.Substring(6));
+				Host.Frame();
+				return null;
+			case "load":
+				Application.LoadLevel(w[1]);
+				Host.Frame();
 				return null;
 			case "screen":
 				Screen.width = (int)F(w[1]);

@@ -20,6 +20,7 @@ public static partial class Scenes
 		Host.RegisterScene("Mixer", Mixer);
 		Host.RegisterScene("Congratulations", Congratulations);
 		Host.RegisterScene("PeriodicTable", PeriodicTable);
+		Host.RegisterScene("PhotoBooth", PhotoBooth);
 		BlobPrefabs();
 		// The save state lives in one tracker for the whole run.
 		if (EvolutionTracker.Instance == null) ScriptableObject.CreateInstance<EvolutionTracker>();
@@ -43,6 +44,30 @@ public static partial class Scenes
 			return mesh;
 		}
 		return null;
+	}
+
+	/// <summary>The photo booth, a scene of its own for taking the elements' pictures, with the
+	/// frame-rate and memory meters.</summary>
+	static void PhotoBooth() {
+		var camera = MainCamera();
+		Room(Vector3.zero);
+		Create("PoseRandomizer").AddComponent<PoseRandomizer>().unwantedAnimations = new string[0];
+		var booth = Create("PhotoBooth").AddComponent<PhotoBooth>();
+		booth.ObjectsToRemove = new System.Collections.Generic.List<GameObject>();
+		booth.atlases = new System.Collections.Generic.List<Atlas>();
+		booth.HighResPicture = Create("HighResPicture").AddComponent<HigResPicture>();
+		booth.HighResPicture.Size = 128;
+		booth.FrameCapture = Create("FrameCapture").AddComponent<FrameCapture>();
+		booth.FrameCapture.Camera = Create("CaptureCamera", null, new Vector3(0, 0, -12)).AddComponent<Camera>();
+		booth.ElementDescriptionsParent = Create("Elements").transform;
+		foreach (var name in new[] { "H", "He", "Na", "Si", "P", "S", "Cl" }) {
+			var element = Create(name, booth.ElementDescriptionsParent).AddComponent<ElementDescription>();
+			element.symbol = name;
+			element.atomicNumber = ((BlobDescription)Resources.Load("Elements/" + name)).AtomicNumber;
+		}
+		Create("FPSCounter").AddComponent<FPSCounter>();
+		Create("FPSMeter", camera.transform, new Vector3(-6, -4, 10)).AddComponent<FPSMeter>();
+		Create("MemoryMeter", camera.transform, new Vector3(6, -4, 10)).AddComponent<MemoryMeter>();
 	}
 
 	static Material Blank() { return new Material((Shader)null); }
@@ -89,7 +114,10 @@ public static partial class Scenes
 	}
 
 	static void Intro() {
-		Create("Intro").AddComponent<IntroController>();
+		var intro = Create("Intro");
+		intro.AddComponent<AndroidAA>();
+		intro.AddComponent<ApplicationConfig>().MSAAFilter = (DeviceLockFilter)Resources.Load("DeviceLockFilters/HighRes");
+		intro.AddComponent<IntroController>();
 	}
 
 	static void TitleScreen() {
@@ -120,6 +148,19 @@ public static partial class Scenes
 
 		var logo = Create("Logo", null, new Vector3(0, 3, 0));
 		logo.AddComponent<Logo>().animation = Clips(logo, "LogoIntro", 1.5f, "LogoBump", 0.5f);
+
+		var forParents = Create("ForParents", null, new Vector3(-6, -4, 0));
+		forParents.AddComponent<BoxCollider>();
+		Shown(forParents);
+		forParents.AddComponent<ForParents>();
+		var settings = Create("SettingsButton", null, new Vector3(6, -4, 0));
+		settings.AddComponent<BoxCollider>();
+		Shown(settings);
+		settings.AddComponent<TSSettingsButton>();
+		// Drawn with large textures: shown only on devices whose textures reach the filter's size.
+		var poster = Create("HighResPoster", null, new Vector3(0, 5, 2));
+		Shown(poster);
+		poster.AddComponent<DeviceLock>().LockFilter = (DeviceLockFilter)Resources.Load("DeviceLockFilters/HighRes");
 
 		CrossPromoBanner();
 	}

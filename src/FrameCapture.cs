@@ -32,7 +32,7 @@ public class FrameCapture : MonoBehaviour
 		RenderTexture.active = renderTexture;
 		var imageOverview = new Texture2D(width, height, TextureFormat.ARGB32, false);
 		Camera.Render();
-		imageOverview.ReadPixels(new Rect(width/zoomScale, height/zoomScale, renderTexture.width, renderTexture.height), 0, 0);
+		imageOverview.ReadPixels(new Rect(width/zoomScale, height/zoomScale, width, height), 0, 0);
 		
 		Camera.targetTexture = currentRT;
 		RenderTexture.active = currentRT;

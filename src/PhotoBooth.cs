@@ -108,8 +108,8 @@ public class PhotoBooth : MonoBehaviour {
 		{
 			// This assumes every symbol that ChangeBlobDescription accepts also has an
 			// ElementDescription here. If one is missing, Find returns null.
-			currentAtomicNumber = elementDescriptions.Find( e => e.symbol.ToLower( ) == currentElement.ToLower( ) ).atomicNumber;
-			currentElement = elementDescriptions.Find( e => e.symbol.ToLower( ) == currentElement.ToLower( ) ).symbol;
+			currentAtomicNumber = elementDescriptions.Find( e => e.symbol.ToLower( ) == symbol.ToLower( ) ).atomicNumber;
+			currentElement = elementDescriptions.Find( e => e.symbol.ToLower( ) == symbol.ToLower( ) ).symbol;
 			
 			//Destroy unwanted parts of the blob
 			Transform[] transforms = BlobController.Instance.transform.GetComponentsInChildren<Transform>( );

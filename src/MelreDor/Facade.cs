@@ -24,7 +24,9 @@ namespace MelreDor
         {
             if ( Controller.Instance == null )
             {
-                new GameObject( "MelreDor" ).AddComponent<Controller>();
+                GameObject services = new GameObject( "MelreDor" );
+                services.AddComponent<Controller>();
+                services.AddComponent<Settings>();
             }
             Controller.Instance.State = ControllerState.Started;
             Native.Call( "application start" );
@@ -41,13 +43,14 @@ namespace MelreDor
         }
 
         /// <summary>
-        /// Shows the title screen's own GUI: the grow tool (without its promo tile when sansPromo)
-        /// and the for-parents and settings buttons.
+        /// Shows the title screen's own GUI: the grow tool (without its promo tile when sansPromo),
+        /// the settings tile, and the for-parents and settings buttons.
         /// </summary>
         public static void ShowGUI( bool animated, bool sansPromo )
         {
             Controller.Instance.State = sansPromo ? ControllerState.SansPromoVisible : ControllerState.Visible;
             Native.Call( "show grow tool" + ( sansPromo ? " sans promo" : "" ) );
+            Controller.Instance.GetComponent<Settings>().TurnContentOn( animated );
             ForParents forParents = Object.FindObjectOfType<ForParents>();
             if ( forParents != null ) forParents.Show( animated ? 0.5f : 0f );
             TSSettingsButton settingsButton = Object.FindObjectOfType<TSSettingsButton>();
@@ -58,6 +61,7 @@ namespace MelreDor
         {
             Controller.Instance.State = ControllerState.Hidden;
             Native.Call( "hide grow tool" );
+            Controller.Instance.GetComponent<Settings>().TurnContentOff( animated );
             ForParents forParents = Object.FindObjectOfType<ForParents>();
             if ( forParents != null ) forParents.Hide();
             TSSettingsButton settingsButton = Object.FindObjectOfType<TSSettingsButton>();

@@ -29,7 +29,7 @@ namespace UnityEngine
 		public static void Reset() {
 			Engine.Clear();
 			scenes.Clear(); touchFrames.Clear(); keys.Clear(); Resources.registered.Clear();
-			Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
+			Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); AndroidJavaObject.Reset();
 			fixedAccum = 0; QuitRequested = false; Output = null; Application.loadedLevelName = null; Application.targetFrameRate = -1;
 		}
 
@@ -67,6 +67,7 @@ namespace UnityEngine
 			Engine.Resume(Engine.Phase.Update);
 			foreach (var mb in Engine.Live()) if (mb.started) Engine.Send(mb, "LateUpdate");
 			Engine.Tick(Time.deltaTime);
+			GUI.labels.Clear();
 			foreach (var mb in Engine.Live()) if (mb.started) Engine.Send(mb, "OnGUI");
 			foreach (var mb in Engine.Live()) if (mb.GetComponent<Camera>() != null) Engine.Send(mb, "OnPostRender");
 			GUILayout.EndFrame();
@@ -102,6 +103,8 @@ namespace UnityEngine
 		}
 		/// <summary>Presses the GUILayout.Button with this text on the next frame.</summary>
 		public static void PressButton(string text) { GUILayout.pressed.Add(text); }
+		/// <summary>The text the last frame's OnGUI showed in labels.</summary>
+		public static string[] Labels { get { return GUI.labels.ToArray(); } }
 		/// <summary>Types text into the GUILayout.TextField shown next.</summary>
 		public static void TypeText(string text) { GUILayout.typed = text; }
 		/// <summary>Ends the game: every object is disabled and destroyed, as at quit.</summary>

@@ -39,11 +39,13 @@ namespace UnityEngine
 		public int fontSize;
 	}
 	public sealed class GUILayoutOption { }
+	/// <summary>Draws nothing; the labels of the last OnGUI pass are kept for the host (Host.Labels).</summary>
 	public static class GUI
 	{
 		public static Color color = Color.white;
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
+		internal static readonly List<string> labels = new List<string>();
+		public static void Label(Rect position, string text) { labels.Add(text); }
+		public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }
 	}
 	/// <summary>Buttons are pressed and text typed by the host (Host.PressButton, Host.TypeText).</summary>
 	public static class GUILayout
@@ -55,7 +57,7 @@ namespace UnityEngine
 			pressed.RemoveWhere(shown.Contains);
 			shown.Clear();
 		}
-		public static void Label(string text, params GUILayoutOption[] options) { }
+		public static void Label(string text, params GUILayoutOption[] options) { GUI.labels.Add(text); }
 		public static bool Button(string text, params GUILayoutOption[] options) {
 			shown.Add(text);
 			return pressed.Contains(text);
@@ -193,7 +195,7 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic", "Low", "High" };
-		static int level = 7;
+		internal static int level;
 		public static int antiAliasing;
 		public static int GetQualityLevel() { return level; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
@@ -212,6 +214,7 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		public static int MaxTextureSize = 4096;
+		internal static void Reset() { MaxTextureSize = 4096; QualitySettings.level = 0; QualitySettings.antiAliasing = 0; }
 		const int GL_MAX_TEXTURE_SIZE = 0x0D33;
 		protected readonly string className;
 		internal int[] buffer;

@@ -32,6 +32,8 @@ public class Player
 		FreshStatics();
 		Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 		Host.Output += Lines.Add;
+		Directory.CreateDirectory(Application.persistentDataPath);
+		Directory.SetCurrentDirectory(Application.persistentDataPath);
 		MelreDor.Native.Device.Reset();
 		ParentalLock.visible = false;
 		// No banner server listens here unless a test starts one.
