@@ -25,11 +25,108 @@ public static partial class Scenes
 		Resources.Register("Blob/GasTail", tail);
 
 		IceBlock();
-		foreach (string effect in new[] { "EvolvingEffect", "EvolvingEffectTrailing" }) {
+		foreach (string effect in new[] { "EvolvingEffect", "EvolvingEffectTrailing", "BlobSweat" }) {
 			var go = Host.Prefab(effect);
 			go.AddComponent<ParticleSystem>().loop = false;
 			Resources.Register("Blob/" + effect, go);
 		}
+		StatusEffects();
+	}
+
+	/// <summary>A particle effect that plays where it is put and stops with its group.</summary>
+	static GameObject Effect(string name) {
+		var go = Host.Prefab(name);
+		go.AddComponent<ParticleSystem>();
+		go.AddComponent<EffectGroup>();
+		return go;
+	}
+
+	static GameObject Splat(string name) {
+		var splat = Host.Prefab(name);
+		Shown(splat);
+		splat.AddComponent<BlobSplat>().SplatMeshes = new[] { (Mesh)Resources.Load("Meshes/Splat") };
+		return splat;
+	}
+
+	static GameObject[] Flashes(Transform parent) {
+		var flashes = new[] { Create("Flash1", parent), Create("Flash2", parent) };
+		foreach (var flash in flashes) flash.SetActive(false);
+		return flashes;
+	}
+
+	/// <summary>What the blob brings back into the lab from the tools: snow, splats, rain, smoke,
+	/// lightning, sparks and, once exploded, mini blobs.</summary>
+	static void StatusEffects() {
+		var snow = Host.Prefab("BlobSnow");
+		snow.AddComponent<ParticleSystem>();
+		snow.AddComponent<BlobSnow>();
+		Resources.Register("Blob/BlobSnow", snow);
+
+		var splats = Host.Prefab("BlobSplatController").AddComponent<BlobSplatController>();
+		splats.BlobSplatsPrefab = Splat("BlobSplat");
+		splats.SplatEmitterPrefab = Effect("SplatEmitter");
+		Resources.Register("Blob/BlobSplatController", splats.gameObject);
+
+		var rain = Host.Prefab("BlobRain");
+		rain.AddComponent<ParticleSystem>();
+		Source(rain, "rain", true);
+		rain.AddComponent<BlobRain>().BlobSplatsPrefab = Splat("RainSplat");
+		Resources.Register("Blob/BlobRain", rain);
+
+		foreach (string smoke in new[] { "BlobSmokeIdle", "BlobSmokeTrail", "BlobGasSmokeTrail" }) {
+			var go = Host.Prefab(smoke);
+			go.AddComponent<ParticleSystem>();
+			go.AddComponent<BlobSmoke>().GasSmoke = smoke == "BlobGasSmokeTrail";
+			Resources.Register("Blob/" + smoke, go);
+		}
+
+		var storm = Host.Prefab("BlobGasLightning");
+		storm.AddComponent<KillTimer>();
+		Source(storm, "thunder");
+		var lightning = storm.AddComponent<BlobLightning>();
+		lightning.flashes = Flashes(storm.transform);
+		lightning.lightningPlane = Create("LightningPlane", storm.transform);
+		lightning.timeRangeMin = 0.5f;
+		lightning.timeRangeMax = 2f;
+		lightning.flashInterval = 0.1f;
+		Resources.Register("Blob/BlobGasLightning", storm);
+
+		var sparks = Host.Prefab("BlobElectricity");
+		Source(sparks, "electricity", true);
+		var electricity = sparks.AddComponent<BlobElectricity>();
+		electricity.emitter = Create("Sparks", sparks.transform).AddComponent<ParticleSystem>();
+		electricity.flashes = Flashes(sparks.transform);
+		electricity.lightningPlane = Create("LightningPlane", sparks.transform);
+		electricity.timeRangeMin = 0.5f;
+		electricity.timeRangeMax = 2f;
+		electricity.flashInterval = 0.1f;
+		electricity.SplatPrefab = Effect("ElectricSplat");
+		Resources.Register("Blob/BlobElectricity", sparks);
+
+		var minis = Host.Prefab("MiniBlobController").AddComponent<MiniBlobController>();
+		minis.BlobMiniBlobPrefab = MiniBlob("MiniBlob");
+		minis.HardMiniBlobPrefab = MiniBlob("HardMiniBlob");
+		minis.GasMiniBlobPrefab = MiniBlob("GasMiniBlob");
+		minis.MaxMiniBlobs = 5;
+		Resources.Register("Blob/MiniBlobController", minis.gameObject);
+	}
+
+	static GameObject MiniBlob(string name) {
+		var prefab = Host.Prefab(name);
+		prefab.AddComponent<SphereCollider>();
+		prefab.AddComponent<B2DBody>().type = BodyType.DYNAMIC_BODY;
+		prefab.AddComponent<B2DShape>().catogoryBits = ToyBits;
+		Shown(prefab);
+		prefab.AddComponent<ToyDrag>().IsMiniBlob = true;
+		var mini = prefab.AddComponent<MiniBlob>();
+		var face = Host.Prefab(name + "Face");
+		face.AddComponent<MiniBlobFace>().Eyes = Create("Eyes", face.transform).transform;
+		mini.FacePrefabs = new[] { face };
+		var shadow = Host.Prefab(name + "Shadow");
+		Shown(shadow);
+		shadow.AddComponent<MiniBlobShadow>();
+		mini.ShadowPrefab = shadow;
+		return prefab;
 	}
 
 	static GameObject Voice() {

@@ -136,4 +136,30 @@ public class LabTests
 		Host.LoadScene("Lab");
 		Assert.Equal("P", BlobController.Instance.MainDescription.name);
 	}
+
+	[Theory]
+	[InlineData("H", "coldness", typeof(BlobSnow))]
+	[InlineData("S", "motion", typeof(BlobSplatController))]
+	[InlineData("Cl", "motion", typeof(BlobRain))]
+	[InlineData("S", "hotness", typeof(BlobSmoke))]
+	[InlineData("S", "voltage", typeof(BlobElectricity))]
+	[InlineData("H", "voltage", typeof(BlobLightning))]
+	[InlineData("S", "exploded", typeof(MiniBlob))]
+	[InlineData("S", "frozen", typeof(BlobIceBlock))]
+	public void TheBlobBringsItsStatusBackIntoTheLab(string element, string status, System.Type effect) {
+		var player = Returning(element);
+		var data = new BlobStatusData();
+		if (status == "coldness") data.Coldness = 50;
+		if (status == "motion") data.Motion = 50;
+		if (status == "hotness") data.Hotness = 50;
+		if (status == "voltage") data.EffectVoltage = data.Voltage = 0.5f;
+		if (status == "exploded") data.Exploded = true;
+		if (status == "frozen") data.Frozzen = true;
+		BlobController.savedStatusData = data;
+		Host.LoadScene("Lab");
+		Host.Run(2);
+		var found = typeof(Object).GetMethod("FindObjectOfType").MakeGenericMethod(effect).Invoke(null, null);
+		Assert.NotNull(found);
+		Assert.DoesNotContain(player.Lines, l => l.StartsWith("error"));
+	}
 }
