@@ -41,14 +41,40 @@ public static partial class Scenes
 		var banner = prefab.AddComponent<Banner>();
 		banner.bannerButton = banner.mainButton = button;
 		banner.teaserTextBox = Teaser(prefab.transform);
+		prefab.AddComponent<SmallBannerAspectChanger>().bottomPivot = Create("BottomPivot", prefab.transform, new Vector3(0, -0.5f, 0)).transform;
 		return banner;
 	}
 
 	static Banner BigBanner() {
 		var prefab = Host.Prefab("BigBanner");
 		prefab.transform.position = BannerPlace;
+		// Fits the banner to the screen's aspect before the banner sizes itself.
+		var aspect = prefab.AddComponent<BigBannerAspectChanger>();
 		var banner = prefab.AddComponent<BigBanner>();
 		banner.bannerButton = banner.mainButton = Button("BannerButton", prefab.transform, Vector3.zero, new Vector3(8, 5, 1));
+		aspect.bannerCollider = (BoxCollider)banner.bannerButton.collider;
+		aspect.bannerMask = Create("Mask", prefab.transform).transform;
+		Create("Pivot", aspect.bannerMask, new Vector3(3, 2, 0)).AddComponent<BannerAlternativeAspectPivot>();
+		var moved = Create("Title", prefab.transform, new Vector3(0, 2, 0)).AddComponent<BannerAlternativeAspectReposition>();
+		moved.applyReposition = true;
+		moved.customLocalPosition = new Vector3(0, 2.5f, 0);
+		Create("Art", prefab.transform).AddComponent<BannerAlternativeAspectScale>();
+
+		var plants = prefab.AddComponent<PlantsBigBannerController>();
+		plants.fadeInCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		plants.fadeRenderers = new Renderer[] { Shown(Create("Veil", prefab.transform)) };
+		plants.cornerPlateTransform = Create("CornerPlate", prefab.transform, new Vector3(-3, 2, -0.2f)).transform;
+		plants.cornerTexts = new[] { Create("CornerText", plants.cornerPlateTransform).AddComponent<TextMesh>() };
+		var logo = Create("PlantsLogo", prefab.transform, new Vector3(0, 1.5f, -0.2f));
+		var eye = logo.AddComponent<GalleRex.TitleEyeController>();
+		eye.eyes = new[] { Create("Eye", logo.transform).transform };
+		eye.lowerLids = new[] { Create("LowerLid", logo.transform).transform };
+		eye.upperLids = new[] { Create("UpperLid", logo.transform).transform };
+		eye.startFollowTouchSpeedCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		logo.AddComponent<BannerLogoPlants>();
+		var wave = Create("Wave", prefab.transform);
+		Clips(wave, "wave", 1f);
+		wave.AddComponent<PlayDelayedAnimation>().animationToPlay = "wave";
 		banner.closeButton = Button("CloseButton", prefab.transform, new Vector3(3.5f, 2, -0.5f), new Vector3(1, 1, 1));
 		banner.teaserTextBox = Teaser(prefab.transform);
 		banner.backgroundColor = new Color(0, 0, 0, 0.6f);
@@ -62,12 +88,31 @@ public static partial class Scenes
 
 		var store = Create("Store", prefab.transform).AddComponent<BannerStore>();
 		store.storeButton = Button("Open", store.transform, new Vector3(0, -1.5f, -0.5f), new Vector3(2, 1, 1));
-		store.platformBadgeRenderer = Shown(Create("Badge", store.transform, new Vector3(2, -1.5f, -0.5f)));
+		var badge = Create("Badge", store.transform, new Vector3(2, -1.5f, -0.5f));
+		badge.AddComponent<MeshFilter>();
+		store.platformBadgeRenderer = Shown(badge);
+		var icon = badge.AddComponent<BannerPlatformIconSwitcher>();
+		icon.assetSwitcher = (BannerPlatformAssetSwitcher)Resources.Load("Banner/PlatformAssets");
+		icon.targetRenderer = store.platformBadgeRenderer;
 		banner.store = store;
 		return banner;
 	}
 
-	static void CrossPromoBanner() {
+	/// <summary>A scene of its own for trying the banners: the banner with a test campaign.</summary>
+	static void BannerTest() {
+		MainCamera();
+		var controller = CrossPromoBanner();
+		var tester = Create("BannerTest").AddComponent<BannerTestSceneController>();
+		tester.setParams = true;
+		tester.smallBanner = controller.bannerCampaigns[0].minimisedBannerPrefab;
+		tester.bigBanner = controller.bannerCampaigns[0].bannerPrefab;
+		tester.target = BannerTarget;
+		tester.teaserText = "Try the plants";
+		tester.targetPlatform = NorvoRa.Platform.iOS;
+		tester.selectedCampaign = "Test";
+	}
+
+	static BannerController CrossPromoBanner() {
 		var camera = Create("BannerCamera", null, BannerPlace + new Vector3(0, 0, -10)).AddComponent<Camera>();
 		camera.orthographic = true;
 		camera.orthographicSize = 5;
@@ -101,5 +146,6 @@ public static partial class Scenes
 			new BannerPlatformConfiguration { platform = NorvoRa.Platform.GooglePlay, appBundleID = "com.example.plants", storeURL = "https://store.example/plants", badgeAspect = 3 },
 			new BannerPlatformConfiguration { platform = NorvoRa.Platform.iOS, appBundleID = "com.example.plants.ios", storeURL = "https://store.example/ios/plants", badgeAspect = 3 }
 		};
+		return controller;
 	}
 }

@@ -241,6 +241,51 @@ public static partial class Scenes
 
 		ToyBox(new Vector3(5, -3, 0));
 		Chart();
+		LabDecor(camera);
+	}
+
+	/// <summary>What moves in the lab around the blob: its shadow, the shaking shelves and camera,
+	/// the clock, the fan, the screens and the blinking lights.</summary>
+	static void LabDecor(Camera camera) {
+		GameObject.Find("Ground").AddComponent<ShadowDepth>().Depth = 0.5f;
+		var shadow = Create("BlobShadow", null, new Vector3(0, -4, 0.5f));
+		Shown(shadow);
+		var blobShadow = shadow.AddComponent<BlobShadow>();
+		blobShadow.MaxDistance = 10;
+		camera.gameObject.AddComponent<BlobCameraShake>();
+		foreach (string tool in Tools) Create(tool + "Shelf", GameObject.Find(tool).transform, new Vector3(0, -0.8f, 0)).AddComponent<BlobShake>();
+
+		var clock = Create("Clock", null, new Vector3(8, 5, 2));
+		var clockArms = clock.AddComponent<Clock>();
+		clockArms.hoursArm = Create("HoursArm", clock.transform).transform;
+		clockArms.minutesArm = Create("MinutesArm", clock.transform).transform;
+		Create("Fan", null, new Vector3(-8, 6, 2)).AddComponent<RotationAnimator>().speed = new Vector3(0, 0, 90);
+		var bubbles = Create("Bubbles", null, new Vector3(-3, 6, 2)).AddComponent<WaveAnimator>();
+		bubbles.waveAmount = new Vector3(0, 0.2f, 0);
+		bubbles.speed = 2;
+		var screen = Create("Screen", null, new Vector3(3, 6, 2));
+		Shown(screen);
+		screen.AddComponent<UVAnimator>().speed = new Vector2(0.1f, 0);
+		screen.AddComponent<SetRenderQuque>().RenderQueue = 3000;
+		var monitor = Create("Monitor", null, new Vector3(5, 6, 2));
+		Shown(monitor);
+		monitor.AddComponent<UVFrameAnimator>().frameOffsets = new[] { Vector2.zero, new Vector2(0.5f, 0), new Vector2(0, 0.5f) };
+		monitor.GetComponent<UVFrameAnimator>().speed = 2;
+		var crane = Create("Crane", null, new Vector3(-5, 7, 2)).AddComponent<MoveIntervalAnimator>();
+		crane.moveDuration = 1;
+		crane.timeBeforeMove = 2;
+		crane.timeAfterMove = 2;
+		crane.moveOffset = new Vector3(2, 0, 0);
+		var sign = Create("Sign", null, new Vector3(10, 6, 2)).AddComponent<DisplayIntervalAnimator>();
+		sign.displayDuration = 2;
+		sign.timeBefore = 1;
+		sign.timeAfter = 1;
+		Create("Flask", null, new Vector3(12, -3, 1)).AddComponent<BopAnimation>();
+		Create("Card", null, new Vector3(-12, 6, 2)).AddComponent<IntervalRotator>();
+		var corner = Create("Corner", null, new Vector3(0, 0, 5)).AddComponent<ViewportAnchor>();
+		corner.ViewportCamera = camera;
+		corner.XAnchor = 2;
+		corner.YAnchor = 2;
 	}
 
 	static void ToyBox(Vector3 at) {
@@ -260,6 +305,10 @@ public static partial class Scenes
 			toy.AddComponent<MeshRenderer>().material = Blank();
 			toy.AddComponent<ToyDrag>();
 			if (i == 0) toy.AddComponent<ToyMagnetic>();
+			var toyShadow = Host.Prefab("ToyShadow" + i);
+			Shown(toyShadow);
+			toyShadow.AddComponent<ToyShadow>().MaxDistance = 10;
+			toy.AddComponent<ToyShadowHandler>().ShadowPrefab = toyShadow;
 			toyBox.ToyPrefabs[i] = toy;
 		}
 		toyBox.MagneticToysAmongPrefabs = new[] { 0 };

@@ -21,6 +21,7 @@ public static partial class Scenes
 		Host.RegisterScene("Congratulations", Congratulations);
 		Host.RegisterScene("PeriodicTable", PeriodicTable);
 		Host.RegisterScene("PhotoBooth", PhotoBooth);
+		Host.RegisterScene("BannerTest", BannerTest);
 		BlobPrefabs();
 		// The save state lives in one tracker for the whole run.
 		if (EvolutionTracker.Instance == null) ScriptableObject.CreateInstance<EvolutionTracker>();
@@ -130,14 +131,14 @@ public static partial class Scenes
 		Source(title, "music/titleMusic", true);
 		var controller = title.AddComponent<TitleScreenController>();
 
-		var play = Create("PlayButton", null, new Vector3(0, -2, 0));
+		var play = Create("PlayButton", null, new Vector3(0, 0, 0));
 		play.AddComponent<BoxCollider>().size = new Vector3(2, 1, 1);
 		play.AddComponent<MeshRenderer>().enabled = false;
 		controller.PlayButtonBtn = play.AddComponent<STColliderButton>();
 		play.AddComponent<PlayButton>();
 
 		for (int e = 0; e < 2; e++) {
-			var face = Create("Eyes" + e, null, new Vector3(e * 3 - 1.5f, 1.5f, 0));
+			var face = Create("Eyes" + e, null, new Vector3(e * 8 - 4, 1.5f, 0));
 			var eyes = face.AddComponent<GalleRex.TitleEyeController>();
 			eyes.targetCamera = camera;
 			eyes.eyes = new[] { Create("Eye", face.transform).transform };
@@ -147,6 +148,16 @@ public static partial class Scenes
 		}
 
 		var logo = Create("Logo", null, new Vector3(0, 3, 0));
+		for (int i = 0; i < 3; i++) {
+			var letter = Create("LogoLetter" + i, logo.transform, new Vector3(i * 2 - 2, 0, 0));
+			var letterAnimation = Clips(letter, "letterDown", 0.2f, "letterUp", 0.3f, "letterOut", 0.3f, "letterIdle", 2f);
+			var interactive = letter.AddComponent<LogoInteractiveObject>();
+			interactive.collider = letter.AddComponent<BoxCollider>();
+			interactive.onTouchDownClip = letterAnimation.GetClip("letterDown");
+			interactive.onTouchUpClip = letterAnimation.GetClip("letterUp");
+			interactive.onTouchOutClip = letterAnimation.GetClip("letterOut");
+			interactive.idleClip = letterAnimation.GetClip("letterIdle");
+		}
 		logo.AddComponent<Logo>().animation = Clips(logo, "LogoIntro", 1.5f, "LogoBump", 0.5f);
 
 		var forParents = Create("ForParents", null, new Vector3(-6, -4, 0));

@@ -62,7 +62,9 @@ public static partial class Scenes
 		controller.FrostPlate = frost.AddComponent<Frost>();
 		var effect = Host.Prefab("FreezeEffect");
 		effect.AddComponent<EffectGroup>();
-		Particles("Sparkles", effect.transform, Vector3.zero);
+		Particles("iceShatterFlash", effect.transform, Vector3.zero);
+		Particles("iceShatterStart", effect.transform, Vector3.zero);
+		effect.AddComponent<FreezeSnap>();
 		controller.SpawnEffectPrefab = effect;
 
 		var floor = Create("FrezzFloor", null, new Vector3(0, -4, 1));
@@ -76,6 +78,13 @@ public static partial class Scenes
 		frezzNozzle.Area = area.transform;
 		frezzNozzle.NozzelJoint = Create("NozzleJoint", nozzle.transform).transform;
 		frezzNozzle.SnowParticleSystems = new[] { snow };
+		Create("FrezzMeter", null, new Vector3(-6, 3, 1)).AddComponent<FrezzMeter>();
+		Create("FrezzVavle", null, new Vector3(-6, 1, 1)).AddComponent<FrezzVavle>();
+		var rope = Create("FrezzRope", nozzle.transform, new Vector3(0, 2, 0));
+		Create("RopeEnd", rope.transform);
+		rope.AddComponent<FrezzRope>();
+		var ropeTop = Create("FrezzRopeTop", null, new Vector3(0, 14, 0)).AddComponent<FrezzRopeTop>();
+		ropeTop.Child = rope.transform;
 	}
 
 	/// <summary>The ice block a blob freezes into, with its crack and break effects.</summary>
@@ -118,7 +127,14 @@ public static partial class Scenes
 		var spinWheel = wheel.AddComponent<SpinWheel>();
 		spinWheel.BlobHolder = Create("BlobHolder").transform;
 		spinWheel.FingerEmitter = Create("FingerEmitter").transform;
-		Particles("Sparks", spinWheel.FingerEmitter, Vector3.zero);
+		Particles("Sparks", spinWheel.FingerEmitter, Vector3.zero).gameObject.AddComponent<ScaleParticles>();
+		Create("SmallSpinWheel", null, new Vector3(6, 3, 1)).AddComponent<SmallSpinWheel>();
+		Create("SpinStrap", null, new Vector3(0, 5, 1)).AddComponent<SpinStrap>();
+		var effect = Create("SpinEffect", wheel.transform);
+		Particles("SpinSparks", effect.transform, Vector3.zero);
+		Create("SpinGlow", effect.transform);
+		effect.AddComponent<SpinSparkSounds>().burstTimes = new[] { 0.5f, 1.5f, 3f };
+		effect.AddComponent<SpinEffect>();
 	}
 
 	static void Oscillator() {
@@ -139,6 +155,10 @@ public static partial class Scenes
 		var lid = Create("MicLid", mic.transform);
 		Shown(lid);
 		lid.AddComponent<OscillatorMicLid>();
+
+		var rope = Create("OscillatorRope", null, new Vector3(-2, -2, -1)).AddComponent<OscillatorRope>();
+		rope.child = slider.transform;
+		Create("BlobMagnet", null, Vector3.zero).AddComponent<BlobMagnet>();
 
 		var lightning = Create("Lightning").AddComponent<LightningOscillator>();
 		lightning.flashes = new[] { Create("Flash1", lightning.transform), Create("Flash2", lightning.transform) };

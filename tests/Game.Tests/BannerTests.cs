@@ -56,17 +56,19 @@ public class BannerTests
 
 	/// <summary>Opens the big banner, then taps its button for the target: the banner itself for a
 	/// video, its Open button for a web view or the store.</summary>
-	static void OpenTarget(Player player, string button = "Open") {
+	static void OpenTarget(Player player, bool video = false) {
 		player.Tap("BannerButton");
 		Host.Run(1);
-		player.Tap(button);
+		var button = video ? BannerController.Instance.banner.bannerButton.gameObject : GameObject.Find("Open");
+		Host.Tap(Host.ScreenPointOf(button));
+		Host.FeedInput();
 		Host.Run(1);
 	}
 
 	[Fact]
 	public void VideoTargetPlaysTheVideo() {
 		var player = Title(BannerTarget.Video);
-		OpenTarget(player, "BannerButton");
+		OpenTarget(player, true);
 		Assert.Contains("device play movie PlantsTrailer.mp4", player.Lines);
 		Assert.Contains(player.Lines, l => l.StartsWith(OutwardLink));
 	}
