@@ -31,6 +31,20 @@ public static partial class Scenes
 			Resources.Register("Blob/" + effect, go);
 		}
 		StatusEffects();
+
+		var horn = Host.Prefab("Horn");
+		Shown(horn);
+		horn.AddComponent<BlobOutgrowth>().FollowRotation = true;
+		Resources.Register("Blob/Outgrowths/Horn", horn);
+		var glasses = Host.Prefab("Glasses");
+		Shown(glasses);
+		glasses.AddComponent<BlobOutgrowthFixed>();
+		Resources.Register("Blob/Outgrowths/Glasses", glasses);
+		var radiation = Host.Prefab("Radiation");
+		var glow = Create("Glow", radiation.transform);
+		glow.SetActive(false);
+		radiation.AddComponent<RadiationSizeController>().systemToChange = glow.AddComponent<ParticleSystem>();
+		Resources.Register("Blob/Radiation", radiation);
 	}
 
 	/// <summary>A particle effect that plays where it is put and stops with its group.</summary>

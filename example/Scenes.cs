@@ -160,6 +160,7 @@ public static partial class Scenes
 		}
 		logo.AddComponent<Logo>().animation = Clips(logo, "LogoIntro", 1.5f, "LogoBump", 0.5f);
 
+		Create("GUI").AddComponent<GUIController>();
 		var forParents = Create("ForParents", null, new Vector3(-6, -4, 0));
 		forParents.AddComponent<BoxCollider>();
 		Shown(forParents);

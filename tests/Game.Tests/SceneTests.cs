@@ -7,6 +7,11 @@ public class SceneTests
 	[Theory]
 	[InlineData("TitleScreen")]
 	[InlineData("Lab")]
+	[InlineData("Lab", "S")]
+	[InlineData("Lab", "Na")]
+	[InlineData("Lab", "U")]
+	[InlineData("Lab", "Si")]
+	[InlineData("Lab", "Cl")]
 	[InlineData("Burner")]
 	[InlineData("Freezer")]
 	[InlineData("Spinner")]
@@ -16,8 +21,8 @@ public class SceneTests
 	[InlineData("PeriodicTable")]
 	[InlineData("PhotoBooth")]
 	[InlineData("BannerTest")]
-	public void SceneRunsWithoutErrors(string scene) {
-		var player = LabTests.Returning("P", 15);
+	public void SceneRunsWithoutErrors(string scene, string element = "P") {
+		var player = LabTests.Returning(element, 15);
 		player.Start();
 		Host.Run(1);
 		Host.LoadScene(scene);
