@@ -92,6 +92,25 @@ public class LabTests
 	}
 
 	[Fact]
+	public void DraggingTheBlobOntoAToolLoadsIt() {
+		current = Returning("S");
+		Host.RegisterScene("Freezer", () => Player.Marker("Freezer"));
+		Host.LoadScene("Lab");
+		Host.Run(2);
+		var camera = Camera.main.transform;
+		Vector3 here = camera.position;
+		// Where the freezer shows once the camera has followed the blob to the lab's left wall.
+		camera.position = new Vector3(-8.3f, 1.77f, -10);
+		Vector2 freezer = At(GameObject.Find("Freezer"));
+		camera.position = here;
+		Vector2 blob = At(Blob().gameObject);
+		Host.Drag(new[] { blob, new Vector2(100, 150), new Vector2(100, 150), freezer, freezer }, 40);
+		Host.FeedInput();
+		Host.Run(3);
+		Assert.Equal("Freezer", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void PullingTheChartDownLoadsThePeriodicTable() {
 		current = Returning("S");
 		Host.RegisterScene("PeriodicTable", () => Player.Marker("PeriodicTable"));
