@@ -13,9 +13,7 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float depth;
-		public Color backgroundColor = Color.black;
 		public RenderTexture targetTexture;
 		public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -198,8 +196,6 @@ namespace UnityEngine
 			}
 			set { shared = instance = value; }
 		}
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return new[] { shared }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
 		public Bounds bounds {
 			get {
 				var mf = GetComponent<MeshFilter>();
@@ -214,8 +210,6 @@ namespace UnityEngine
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
-	public class ParticleRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
 
 	public class MeshFilter : Component
 	{
@@ -249,7 +243,6 @@ namespace UnityEngine
 			foreach (var v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.back; }
 		public void MarkDynamic() { }
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; indices = new int[0]; }
 		public int[] GetIndices(int submesh) { return (int[])indices.Clone(); }
@@ -307,11 +300,7 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		public int width, height;
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
 
@@ -324,7 +313,6 @@ namespace UnityEngine
 			pixels = new Color[width * height];
 		}
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		public void SetPixels(int x, int y, int w, int h, Color[] colors) {
 			for (int j = 0; j < h; j++)
@@ -418,7 +406,6 @@ namespace UnityEngine
 		}
 		public AnimationState this[string n] { get { AnimationState s; return States.TryGetValue(n, out s) ? s : null; } }
 		public AnimationClip GetClip(string n) { var s = this[n]; return s != null ? s.clip : null; }
-		public int GetClipCount() { return States.Count; }
 		public bool isPlaying { get { foreach (var s in States.Values) if (s.playing) return true; return false; } }
 		public bool IsPlaying(string n) { var s = this[n]; return s != null && s.playing; }
 		public bool Play() { return clip != null && Play(clip.name); }
@@ -439,7 +426,6 @@ namespace UnityEngine
 		public void Stop(string n) { var s = this[n]; if (s != null) { s.playing = false; s.time = 0; } }
 		public void Rewind() { foreach (var s in States.Values) s.time = 0; }
 		public void Rewind(string n) { var s = this[n]; if (s != null) s.time = 0; }
-		public void Sample() { }
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(States.Values).GetEnumerator(); }
 
 		void ITick.Tick(float dt) {
@@ -473,9 +459,6 @@ namespace UnityEngine
 		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) {
 			float s = (v1 - v0) / (t1 - t0);
 			return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
-		}
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) {
-			return new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 		}
 		/// <summary>Hermite interpolation between keys, clamped at both ends.</summary>
 		public float Evaluate(float t) {
@@ -518,7 +501,6 @@ namespace UnityEngine
 			time = 0;
 			Host.Print("sound " + clip.name);
 		}
-		public void Play(ulong delay) { Play(); }
 		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1); }
 		public void PlayOneShot(AudioClip c, float volumeScale) {
 			if (c == null) return;
@@ -526,7 +508,6 @@ namespace UnityEngine
 			Host.Print("sound " + c.name);
 		}
 		public void Stop() { playing = false; time = 0; }
-		public void Pause() { playing = false; }
 		void ITick.Tick(float dt) {
 			oneShot -= dt;
 			if (!playing || clip == null) return;
@@ -534,8 +515,6 @@ namespace UnityEngine
 			if (time >= clip.length) { if (loop && clip.length > 0) time %= clip.length; else { playing = false; time = 0; } }
 		}
 	}
-
-	public class AudioListener : Behaviour { public static float volume = 1; }
 
 	/// <summary>Emission state only: no particles are simulated.</summary>
 	public sealed class ParticleSystem : Component, ITick

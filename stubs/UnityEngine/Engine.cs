@@ -48,7 +48,6 @@ namespace UnityEngine
 			methods[key] = m;
 			return m;
 		}
-		internal static bool Has(object o, string name, int args = 0) { return Find(o.GetType(), name, args) != null; }
 		internal static object Send(object o, string name, params object[] args) {
 			var m = Find(o.GetType(), name, args.Length);
 			if (m == null) return null;
@@ -102,9 +101,6 @@ namespace UnityEngine
 				next.started = true;
 				Send(next, "Start");
 			}
-		}
-		internal static void Broadcast(string message, params object[] args) {
-			foreach (var mb in Live()) if (mb.onEnabled && mb.started || args.Length > 0) Send(mb, message, args);
 		}
 		internal static void Tick(float dt) {
 			foreach (var go in objects.ToArray())

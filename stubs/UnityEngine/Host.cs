@@ -126,17 +126,13 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
-		internal static void Reset() { time = deltaTime = timeSinceLevelLoad = realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
+		internal static void Reset() { time = deltaTime = timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
 		internal static void BeginFrame(float dt) {
 			frameCount++;
-			unscaledDeltaTime = dt;
-			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			timeSinceLevelLoad += deltaTime;
@@ -150,7 +146,6 @@ namespace UnityEngine
 		public Vector2 position;
 		public TouchPhase phase;
 		public Touch(int fingerId, Vector2 position, TouchPhase phase) { this.fingerId = fingerId; this.position = position; this.phase = phase; }
-		public Vector2 deltaPosition { get { return Vector2.zero; } }
 	}
 
 	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
@@ -167,8 +162,6 @@ namespace UnityEngine
 			if (touches.Length > 0) mouse = touches[0].position;
 		}
 		public static Touch[] touches { get { return current; } }
-		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int i) { return current[i]; }
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetMouseButton(int button) {
 			return button == 0 && current.Length > 0 && current[0].phase != TouchPhase.Ended && current[0].phase != TouchPhase.Canceled;
@@ -193,11 +186,9 @@ namespace UnityEngine
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
 	public static class Application
 	{
 		public static bool isEditor { get { return false; } }
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		static string dataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-data");
 		/// <summary>The device's folder for the game's files; it always exists there.</summary>
 		public static string persistentDataPath {
@@ -213,7 +204,6 @@ namespace UnityEngine
 			if (!Host.QuitRequested) Host.Print("quit");
 			Host.QuitRequested = true;
 		}
-		public static void OpenURL(string url) { Host.Print("open url " + url); }
 	}
 
 	public static class Debug
@@ -221,8 +211,5 @@ namespace UnityEngine
 		public static void Log(object message) { Host.Print(message == null ? "Null" : message.ToString()); }
 		public static void LogWarning(object message) { Host.Print("warning: " + message); }
 		public static void LogError(object message) { Host.Print("error: " + message); }
-		public static void LogException(Exception e) { Host.Print("error: " + e); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 }

@@ -184,12 +184,6 @@ namespace UnityEngine
 			public override void WriteJson(Newtonsoft.Json.JsonWriter w, object v, Newtonsoft.Json.JsonSerializer s) { }
 		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-		public static void UnloadUnusedAssets() { }
-	}
-	public sealed class TextAsset : Object
-	{
-		public string text;
-		public TextAsset(string text) { this.text = text; }
 	}
 
 	public static class QualitySettings

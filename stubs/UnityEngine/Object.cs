@@ -15,7 +15,6 @@ namespace UnityEngine
 		string objectName = "";
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -111,7 +110,6 @@ namespace UnityEngine
 			foreach (var go in Engine.SceneObjects()) if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public bool CompareTag(string t) { return tag == t; }
 	}
 
 	public class Component : Object

@@ -50,7 +50,6 @@ namespace UnityEngine
 			}
 		}
 		static float Div(float a, float b) { return b == 0 ? a : a / b; }
-		public void SetParent(Transform p) { parent = p; }
 
 		public Transform root { get { Transform t = this; while (t.parentTransform != null) t = t.parentTransform; return t; } }
 		public int childCount { get { return children.Count; } }
@@ -82,7 +81,6 @@ namespace UnityEngine
 			return new Vector3(Div(l.x, localScl.x), Div(l.y, localScl.y), Div(l.z, localScl.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
