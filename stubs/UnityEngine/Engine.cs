@@ -237,7 +237,7 @@ namespace UnityEngine
 				if (mat != null) return new Material(mat) { name = mat.name + "(Clone)" };
 				var copy = (Object)RuntimeHelpers.GetUninitializedObject(original.GetType());
 				CopyFields(original, copy, null, original.GetType(), typeof(Object));
-				copy.id = new Object().id;
+				copy.id = Object.NewId();
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}

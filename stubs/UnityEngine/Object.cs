@@ -10,7 +10,8 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId;
-		internal int id = ++nextId;
+		internal int id = NewId();
+		internal static int NewId() { return ++nextId; }
 		internal bool destroyed;
 		string objectName = "";
 
