@@ -17,6 +17,7 @@ public static class Program
 	public static int Main(string[] args) {
 		Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA") ?? Path.GetFullPath("game-data");
 		// The game's own files (the photo booth's pictures) go to its folder.
+		Directory.CreateDirectory(Application.persistentDataPath);
 		Directory.SetCurrentDirectory(Application.persistentDataPath);
 		using var server = new FileServer(Path.Combine(Application.persistentDataPath, "banner-dates.json"));
 		Scenes.PointBannerServerAt(server.Address);

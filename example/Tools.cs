@@ -50,7 +50,8 @@ public static partial class Scenes
 
 	static void Freezer() {
 		BackButton back;
-		BlobCamera(out back);
+		// Framed to hold the nozzle, which stays 10 units above the blob, and the blob below it.
+		BlobCamera(out back).transform.position = new Vector3(0, 4, -16);
 		Room(new Vector3(0, 0, 0));
 		var freezer = Create("Freezer");
 		Source(freezer, "shower", true);

@@ -6,6 +6,15 @@ public class ToolTests
 	static Vector2 Screen(float x, float y, float z = 0) { return Camera.main.WorldToScreenPoint(new Vector3(x, y, z)); }
 	static BlobStatusData Status() { return BlobController.Instance.StatusData; }
 
+	/// <summary>The Freezer's nozzle at its screen point, which the camera must show.</summary>
+	static Vector2 Nozzle() {
+		Vector3 p = Camera.main.WorldToScreenPoint(GameObject.Find("FrezzNozzle").collider.bounds.center);
+		Assert.InRange(p.x, 0, UnityEngine.Screen.width);
+		Assert.InRange(p.y, 0, UnityEngine.Screen.height);
+		Assert.True(p.z > 0);
+		return p;
+	}
+
 	[Fact]
 	public void BurnerHeatsTheBlobUntilItEvolves() {
 		var player = LabTests.Returning("P");
@@ -30,7 +39,7 @@ public class ToolTests
 		var player = LabTests.Returning("P");
 		Host.LoadScene("Freezer");
 		Host.Run(1);
-		Vector2 nozzle = Host.ScreenPointOf(GameObject.Find("FrezzNozzle"));
+		Vector2 nozzle = Nozzle();
 		Host.Drag(new[] { nozzle, nozzle + new Vector2(0, -10), nozzle }, 300);
 		Host.FeedInput();
 		Assert.True(Status().Frozzen);
@@ -46,7 +55,7 @@ public class ToolTests
 		LabTests.Returning("H");
 		Host.LoadScene("Freezer");
 		Host.Run(1);
-		Vector2 nozzle = Host.ScreenPointOf(GameObject.Find("FrezzNozzle"));
+		Vector2 nozzle = Nozzle();
 		Host.Drag(new[] { nozzle, nozzle + new Vector2(0, -10), nozzle }, 120);
 		Host.FeedInput();
 		Assert.False(Status().Frozzen);
