@@ -9,8 +9,7 @@ public class AndroidAA : MonoBehaviour {
 		High
 	}
 	/// <summary>
-	/// Awake reassigns this only when no forced level is stored; otherwise it keeps its current
-	/// value, High at start.
+	/// Awake detects this when no forced level is stored; otherwise it takes the stored level.
 	/// </summary>
 	public static Device_Performance DeviceLevel = Device_Performance.High;
 	static Dictionary<string, int> lc;
@@ -20,8 +19,8 @@ public class AndroidAA : MonoBehaviour {
 		int forcedDeviceLevel = PlayerPrefs.GetInt("forcedDeviceLevel", -1);
 		bool forceAA = PlayerPrefs.GetInt("force_aa", 0) == 1;
 		bool forceAAOff = false;
-		// -1 means no forced level is saved. Any other value skips detection, and AA is then
-		// turned on.
+		// -1 means no forced level is saved. Any other value is taken as the level, skipping
+		// detection, and AA is then turned on.
 		if(forcedDeviceLevel == -1) {
 			// Models match on the exact deviceModel string. Those setting forceAAOff skip
 			// TurnOnAA.
@@ -96,6 +95,8 @@ public class AndroidAA : MonoBehaviour {
 				}
 				break;
 			}
+		} else {
+			DeviceLevel = (Device_Performance)forcedDeviceLevel;
 		}
 		if(!forceAAOff)
 		{

@@ -42,7 +42,7 @@ public class AudioManager : MonoBehaviour{
     }
 
     void OnDestroy(){
-        _instance = null;
+        if(_instance == this) _instance = null;
     }
 
     void Awake () {

@@ -12,6 +12,7 @@ public class BackButton : SingleBehaviour<BackButton> {
 	
 	bool pressed = false;
 	float pushBack = 0;
+	float appliedPushBack = 0;
 	
 	Transform trans;
 	
@@ -42,7 +43,7 @@ public class BackButton : SingleBehaviour<BackButton> {
 			SingleBehaviour<BlobController>.Instance.OnBlobEvo += OnBlobEvo;
 		
 		// There is no hint when the condition is OFF or its evolution was already gained.
-		showHint = !SingleBehaviour<BlobController>.Instance.GotEvolutionForCondition(BlobEvoHintCondition) && BlobEvoHintCondition != BlobEvoCondition.OFF;
+		showHint = (SingleBehaviour<BlobController>.Instance == null || !SingleBehaviour<BlobController>.Instance.GotEvolutionForCondition(BlobEvoHintCondition)) && BlobEvoHintCondition != BlobEvoCondition.OFF;
         Activate();
 	}
 	
@@ -88,10 +89,11 @@ public class BackButton : SingleBehaviour<BackButton> {
 		
 		if (showHint && idle) {
 			hintTimer += Time.deltaTime;
-			// The hint plays once the button has sat idle for HINT_LIMIT (20) seconds.
+			// The hint plays each time the button has sat idle for HINT_LIMIT (20) seconds.
 			if (hintTimer >= HINT_LIMIT && !hinting) { 
 				string clip = fliped ? "BackButtonFlipHint" : "BackButtonHint";
 				anim.Play(clip);
+				hintTimer = 0;
 			}
 		} else {
 			hintTimer = 0;
@@ -108,8 +110,9 @@ public class BackButton : SingleBehaviour<BackButton> {
 		// The value eases toward -25 at 40% per frame while pressed and back to 0 at 5% per frame.
 		pushBack += ((pressed ? -25 : 0) - pushBack) * (pressed ? 0.4f : 0.05f);
 		Vector3 rot = trans.localEulerAngles;
-		// pushBack is added on top of the current y angle every LateUpdate.
-		rot.y += pushBack;
+		// Only the change since the last LateUpdate is added, so the angle carries pushBack once.
+		rot.y += pushBack - appliedPushBack;
+		appliedPushBack = pushBack;
 		trans.localEulerAngles = rot;
     }
 
@@ -176,6 +179,8 @@ public class BackButton : SingleBehaviour<BackButton> {
 	}
 	
 	void Deactivate() {
+		// A pending intro wait would hook the handlers again.
+		StopAllCoroutines();
 		btn.OnSTColliderButtonPress -= OnPress;
 		btn.OnSTColliderButtonCancel -= OnCancel;
 		btn.OnSTColliderButtonRelease -= OnRelease;

@@ -33,7 +33,7 @@ public class FPSMeter : MonoBehaviour {
            
             float pitch = Mathf.Sin(Time.time*2.2f)*0.5f;
 
-            z = Mathf.LerpAngle(org.z - n*65f + pitch, z, 5 * Time.deltaTime);
+            z = Mathf.LerpAngle(z, org.z - n*65f + pitch, 5 * Time.deltaTime);
 
             trans.eulerAngles = new Vector3(org.x, org.y, z);
         }

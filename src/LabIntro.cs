@@ -8,6 +8,7 @@ public class LabIntro : MonoBehaviour
 	private Camera cam;
 	
 	private LabCamera labCam;
+	private LabDrag labDrag;
 	public STColliderButton[] DisableButtons;
 	public GameObject[] DisableObjects;
 	public GameObject[] ShakeObjects;
@@ -27,6 +28,7 @@ public class LabIntro : MonoBehaviour
 		}
 		bc = SingleBehaviour<BlobController>.Instance;
 		labCam = SingleBehaviour<LabCamera>.Instance;
+		labDrag = SingleBehaviour<LabDrag>.Instance;
 		cam = SingleBehaviour<LabCamera>.Instance.camera;
 		shakeComponents = new List<BlobShake[]>();
 		foreach (GameObject go in ShakeObjects) {
@@ -86,6 +88,8 @@ public class LabIntro : MonoBehaviour
 		}
 		
 		labCam.enabled = true;
+		// Disabling it cleared its Instance, so it is enabled again through the reference kept.
+		labDrag.enabled = true;
 		bc.Resume(bc.transform.position, true);
 		labCam.SetTarget(bc.transform);
 		
@@ -168,8 +172,8 @@ public class LabIntro : MonoBehaviour
 				}
 			} else if (labCam.transform.position.x > 7f) {
 				if (toolToHint < 0) {
-					// The int overload of Range excludes its max, so this picks 4 or 5.
-					toolToHint = UnityEngine.Random.Range(4, 6);
+					// The int overload of Range excludes its max, so this picks 3, 4 or 5.
+					toolToHint = UnityEngine.Random.Range(3, 6);
 				}
 			} else {
 				toolToHint = -1;

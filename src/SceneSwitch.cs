@@ -96,8 +96,9 @@ public class SceneSwitch : SingleBehaviour<SceneSwitch>
 	
 	public void StartFaidOutWhite(string sceneName)
 	{
-		// Sets a white colour with alpha 0 before the fade starts. The flag is set even if
-		// StartFaidOut returns early.
+		// Sets a white colour with alpha 0 before the fade starts; ignored while a fade runs.
+		if(Faiding)
+			return;
 		faidMaterial.color = new Color(1,1,1,0);
 		StartFaidOut(sceneName,Vector3.zero);
 		wasWhiteFalg = true;
@@ -137,9 +138,7 @@ public class SceneSwitch : SingleBehaviour<SceneSwitch>
 			// Time runs at half speed here.
 			t += Time.deltaTime*0.5f;
 			float p = Ease.SineEaseIn(t,0,1,0.8f);
-			// Alpha adds up the eased values instead of taking them directly, so it passes 1
-			// before the curve ends.
-			blackAlpha += p;
+			blackAlpha = p;
 			
 			if(AnimateCamera)
 			{

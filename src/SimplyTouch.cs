@@ -74,7 +74,7 @@ public class SimplyTouch : MonoBehaviour {
         // A new list each frame, so lists already handed to listeners are not cleared under them.
         activeTouch = new List<STTouch>();
 		
-		if (proxy.Update()) {
+		if (proxy != null && proxy.Update()) {
 			
 		    // Priority delegates run first, from highest priority to lowest, so their Used marks
 		    // affect OnTouch listeners.

@@ -133,7 +133,7 @@ namespace GalleRex
 				if (_blinkPendingCount <= 0)
 					_touchPos = Vector3.Lerp(_touchPos, _touch.WorldPositionAtZ(0, targetCamera), Time.deltaTime * 10f);
 				
-				if (_touch.State == STTouchState.Release)
+				if (_touch.State == STTouchState.Release || _touch.State == STTouchState.ForceRelease)
 				{
 					// stop following
 					_touch = null;

@@ -35,6 +35,18 @@ public class LabTests
 	static Vector2 At(GameObject go) { return Host.ScreenPointOf(go); }
 
 	[Fact]
+	public void TheFirstStartTourLeavesTheLabDraggable() {
+		new Player();
+		Host.LoadScene("Lab");
+		Host.Run(13);
+		Assert.False(EvolutionTracker.Instance.IsFirstStart());
+		float x = Camera.main.transform.position.x;
+		Host.Drag(new Vector2(900, 600), new Vector2(100, 600), 20);
+		Host.FeedInput();
+		Assert.True(Camera.main.transform.position.x > x + 3f);
+	}
+
+	[Fact]
 	public void DragMovesTheBlobAndReleaseThrowsIt() {
 		Returning("S");
 		Host.LoadScene("Lab");

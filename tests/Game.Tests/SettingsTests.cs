@@ -96,8 +96,10 @@ public class SettingsTests
 	[InlineData("samsung GT-I9300", 0, AndroidAA.Device_Performance.High, 7)]
 	[InlineData("Amazon KFTT", 0, AndroidAA.Device_Performance.Medium, 0)]
 	[InlineData("Other Phone", 300, AndroidAA.Device_Performance.Low, 7)]
-	public void DeviceLevelAndAntiAliasing(string model, int memory, AndroidAA.Device_Performance level, int quality) {
+	[InlineData("samsung GT-I9300", 0, AndroidAA.Device_Performance.Low, 7, 1)]
+	public void DeviceLevelAndAntiAliasing(string model, int memory, AndroidAA.Device_Performance level, int quality, int forced = -1) {
 		var player = new Player();
+		if (forced >= 0) PlayerPrefs.SetInt("forcedDeviceLevel", forced);
 		SystemInfo.deviceModel = model;
 		SystemInfo.systemMemorySize = memory;
 		SystemInfo.graphicsMemorySize = 50;
