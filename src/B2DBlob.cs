@@ -81,6 +81,7 @@ public class B2DBlob : AB2DBlob
 			float boneSize = Mathf.Max (((shapePoint - nextShapePoint).magnitude + (shapePoint - prevShapePoint).magnitude) * 0.2f, 0.2f);
 			B2BlobBone bone;
 			blobBones [i] = bone = new B2BlobBone ();
+			bone.DensityScale = 1 - boneSize;
 			// Larger bones get lower density.
 			CreateCircleBody (bone, pos.x + shapePoint.x, pos.y + shapePoint.y, boneSize, MaxDensity * (1 - boneSize), true);
 			centerJoints [i] = CreateJoint (centerBolbBone.Body, bone.Body, shapePoint * Core);
@@ -107,9 +108,11 @@ public class B2DBlob : AB2DBlob
 		if (centerBolbBone == null)
 			return Vector3.zero;
 		Vector2 lastPos = default(Vector2);
-		// The mouse joint is destroyed before the bodies it links.
+		// The mouse joint is destroyed before the bodies it links. Once the world is freed, they
+		// went with it, and only the handles are cleared.
 		if (mouseJoint != IntPtr.Zero) {
-			API.DestroyJoint (B2DWorld.Instance.World, mouseJoint);
+			if (B2DWorld.Instance.World != IntPtr.Zero)
+				API.DestroyJoint (B2DWorld.Instance.World, mouseJoint);
 			mouseJoint = IntPtr.Zero;
 		}
 		foreach (B2BlobBone item in blobBones)
@@ -186,8 +189,8 @@ public class B2DBlob : AB2DBlob
 
 		revoluteJointDef.referenceAngle = 0;
 		revoluteJointDef.enableLimit = true;
-		revoluteJointDef.lowerAngle = 0.2f;
-		revoluteJointDef.upperAngle = -0.2f;
+		revoluteJointDef.lowerAngle = -0.2f;
+		revoluteJointDef.upperAngle = 0.2f;
 		revoluteJointDef.collideConnected = false;
 
 		return API.CreateRevoluteJoint (B2DWorld.Instance.World, revoluteJointDef);
@@ -427,7 +430,8 @@ public class B2BlobBone
 
 	public void Destroy ()
 	{
-		API.DestroyBody (B2DWorld.Instance.World, Body);
+		if (B2DWorld.Instance.World != IntPtr.Zero)
+			API.DestroyBody (B2DWorld.Instance.World, Body);
 	}
 
 	/// <summary>

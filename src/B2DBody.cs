@@ -61,7 +61,7 @@ public class B2DBody : MonoBehaviour
             BodyDef def = new BodyDef(type);
             def.position = trans.position;
             if (CopyRotation)
-                def.angle = trans.localEulerAngles.z * Mathf.Deg2Rad;  //rotations in radians!
+                def.angle = trans.localEulerAngles.z / rotationFactor;  //rotations in radians, negated when inverted!
             else
                 orgZRot = trans.eulerAngles.z;
             def.linearVelocity = LinearVelocity;

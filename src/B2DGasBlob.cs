@@ -96,8 +96,8 @@ public class B2DGasBlob : AB2DBlob
 		revoluteJointDef.Initialize (body2, body1, offset);
 		revoluteJointDef.referenceAngle = 0.1f;
 		revoluteJointDef.enableLimit = true;
-		revoluteJointDef.lowerAngle = 0.2f;
-		revoluteJointDef.upperAngle = -0.2f;
+		revoluteJointDef.lowerAngle = -0.2f;
+		revoluteJointDef.upperAngle = 0.2f;
 		revoluteJointDef.collideConnected = false;
 		return API.CreateRevoluteJoint (B2DWorld.Instance.World, revoluteJointDef);
 	}
@@ -106,25 +106,30 @@ public class B2DGasBlob : AB2DBlob
 	{
 		Vector2 lastPos = default(Vector2);
 		// Joints go before bodies. The arrays are replaced with empty ones, so a second call only
-		// returns zero.
-		for (int i = 0; i < joints.Length; i++)
+		// returns zero. Once the world is freed, its joints and bodies went with it, and only the
+		// handles are cleared.
+		bool worldLive = B2DWorld.Instance.World != IntPtr.Zero;
+		for (int i = 0; i < joints.Length && worldLive; i++)
 			API.DestroyJoint (B2DWorld.Instance.World, joints [i]);
 		joints = new IntPtr[0];
 		if (mouseJoint != IntPtr.Zero) {
-			API.DestroyJoint (B2DWorld.Instance.World, mouseJoint);
+			if (worldLive)
+				API.DestroyJoint (B2DWorld.Instance.World, mouseJoint);
 			mouseJoint = IntPtr.Zero;
 		}
-		for (int i = 0; i < boneBodys.Length; i++)
+		for (int i = 0; i < boneBodys.Length && worldLive; i++)
 			API.DestroyBody (B2DWorld.Instance.World, boneBodys [i]);
 		boneBodys = new IntPtr[0];
 		if (centerBody != IntPtr.Zero) {
-			if (B2DWorld.Instance.World != IntPtr.Zero)
+			if (worldLive) {
 				API.GetPosition (centerBody, out lastPos);
-			API.DestroyBody (B2DWorld.Instance.World, centerBody);
+				API.DestroyBody (B2DWorld.Instance.World, centerBody);
+			}
 			centerBody = IntPtr.Zero;
 		}
 		if (tempBody != IntPtr.Zero) {
-			API.DestroyBody (B2DWorld.Instance.World, tempBody);
+			if (worldLive)
+				API.DestroyBody (B2DWorld.Instance.World, tempBody);
 			tempBody = IntPtr.Zero;
 		}
 		return lastPos;

@@ -84,8 +84,10 @@ public class B2DIceBlob : AB2DBlob {
   public override Vector3 DestroyBlob(){
     Vector2 pos = Vector2.zero;
     // The joint goes before the bodies it connects.
+    // Once the world is freed, the joint and bodies went with it, and only the handles are cleared.
     if (mouseJoint != IntPtr.Zero) {
-      NativeBox2D.API.DestroyJoint(B2DWorld.Instance.World, mouseJoint);
+      if(B2DWorld.Instance.World != IntPtr.Zero)
+        NativeBox2D.API.DestroyJoint(B2DWorld.Instance.World, mouseJoint);
       mouseJoint = IntPtr.Zero;
     }
     if (centerBody != IntPtr.Zero) {
@@ -93,12 +95,13 @@ public class B2DIceBlob : AB2DBlob {
       // returned.
       if(B2DWorld.Instance.World != IntPtr.Zero){
         NativeBox2D.API.GetPosition(centerBody, out pos);
+        NativeBox2D.API.DestroyBody(B2DWorld.Instance.World, centerBody);
       }
-      NativeBox2D.API.DestroyBody(B2DWorld.Instance.World, centerBody);
       centerBody = IntPtr.Zero;
     }
     if (tempBody != IntPtr.Zero) {
-      NativeBox2D.API.DestroyBody(B2DWorld.Instance.World, tempBody);
+      if(B2DWorld.Instance.World != IntPtr.Zero)
+        NativeBox2D.API.DestroyBody(B2DWorld.Instance.World, tempBody);
       tempBody = IntPtr.Zero;
     }
     return pos;

@@ -50,7 +50,7 @@ public class B2DMeshBlob : AB2DBlob {
         vectors[0]=msh.vertices[indecies[i+2]]*bd.MeshScale;
         fixtuers[i/3]=NativeBox2D.API.AddPolygonShape(centerBody, vectors, vectors.Length, shape);
       }
-		Width = msh.bounds.size.x;
+		Width = msh.bounds.size.x*bd.MeshScale;
 
 		tempBody = NativeBox2D.API.CreateBody(B2DWorld.Instance.World, bdef);
     mouseJoint = IntPtr.Zero;
@@ -70,19 +70,22 @@ public class B2DMeshBlob : AB2DBlob {
   
   public override Vector3 DestroyBlob(){
     Vector2 pos = Vector2.zero;
+    // Once the world is freed, the joint and bodies went with it, and only the handles are cleared.
     if (mouseJoint != IntPtr.Zero) {
-      NativeBox2D.API.DestroyJoint(B2DWorld.Instance.World, mouseJoint);
+      if(B2DWorld.Instance.World != IntPtr.Zero)
+        NativeBox2D.API.DestroyJoint(B2DWorld.Instance.World, mouseJoint);
       mouseJoint = IntPtr.Zero;
     }
     if (centerBody != IntPtr.Zero) {
       if(B2DWorld.Instance.World != IntPtr.Zero){
         NativeBox2D.API.GetPosition(centerBody, out pos);
+        NativeBox2D.API.DestroyBody(B2DWorld.Instance.World, centerBody);
       }
-      NativeBox2D.API.DestroyBody(B2DWorld.Instance.World, centerBody);
       centerBody = IntPtr.Zero;
     }
     if (tempBody != IntPtr.Zero) {
-      NativeBox2D.API.DestroyBody(B2DWorld.Instance.World, tempBody);
+      if(B2DWorld.Instance.World != IntPtr.Zero)
+        NativeBox2D.API.DestroyBody(B2DWorld.Instance.World, tempBody);
       tempBody = IntPtr.Zero;
     }
     return pos;

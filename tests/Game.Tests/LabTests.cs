@@ -32,6 +32,14 @@ public class LabTests
 		Assert.True(top > rest + 1f);
 	}
 
+	[Fact]
+	public void AMeshBlobIsAsWideAsItsScaledMesh() {
+		Returning("Si");
+		Host.LoadScene("Lab");
+		Host.Run(0.5f);
+		Assert.Equal(1.5f, BlobController.Instance.ShadowWidth, 3);
+	}
+
 	static Vector2 At(GameObject go) { return Host.ScreenPointOf(go); }
 
 	[Fact]

@@ -32,11 +32,14 @@ public class PhysicsTests
 	[Fact]
 	public void BodyFallsAndRestsOnTheGround() {
 		new Player();
-		B2DBody box = null;
+		B2DBody box = null, tilted = null;
 		Host.Build(() => {
 			new GameObject("World").AddComponent<B2DWorld>();
 			Box("Ground", new Vector3(0, -1, 0), new Vector3(20, 2, 1), BodyType.STATIC_BODY, CollisionTag.Ground);
 			box = Box("Box", new Vector3(0, 5, 0), Vector3.one, BodyType.DYNAMIC_BODY, CollisionTag.Blob);
+			tilted = Box("Tilted", new Vector3(8, 5, 0), Vector3.one, BodyType.STATIC_BODY, CollisionTag.Wall);
+			tilted.transform.eulerAngles = new Vector3(0, 0, 30);
+			tilted.InvertRotation = true;
 		});
 		var recorder = new Recorder();
 		B2DCollisionManager.AddOnCollisionListener(CollisionTag.Blob, recorder);
@@ -46,6 +49,7 @@ public class PhysicsTests
 		Assert.InRange(box.transform.position.y, 0.4f, 0.6f);
 		Assert.Equal(new[] { CollisionTag.Blob + ">" + CollisionTag.Ground }, recorder.Begins);
 		Assert.InRange(recorder.Point.y, -0.1f, 0.1f);
+		Assert.Equal(30f, tilted.transform.eulerAngles.z, 3);
 	}
 
 	static B2DBlob SoftBlob(Vector3 at) {
@@ -67,11 +71,16 @@ public class PhysicsTests
 		return blob;
 	}
 
+	/// <summary>The ring holds together as it falls, its bones untwisted while it falls freely.</summary>
 	[Fact]
 	public void BlobRingHoldsTogetherAsItFalls() {
 		new Player();
 		var blob = SoftBlob(new Vector3(0, 6, 0));
-		Host.Run(3);
+		Host.Run(0.5f);
+		var bones = blob.BlobBones;
+		for (int i = 1; i < bones.Length; i++)
+			Assert.InRange(API.GetAngle(bones[i].Body) - API.GetAngle(bones[i - 1].Body), -0.01f, 0.01f);
+		Host.Run(2.5f);
 		Assert.InRange(blob.Center.y, 0.5f, 3f);
 		foreach (B2BlobBone bone in blob.BlobBones)
 			Assert.InRange((bone.LastPos - blob.Center).magnitude, 0.5f, 3f);
@@ -89,5 +98,16 @@ public class PhysicsTests
 		blob.StopDrag();
 		Host.Run(3);
 		Assert.True(blob.Center.y < 3f);
+	}
+
+	/// <summary>The gas blob's ring stands as it was built, its first point straight above its centre.</summary>
+	[Fact]
+	public void GasRingKeepsItsShape() {
+		LabTests.Returning("H");
+		Host.LoadScene("Lab");
+		Host.Run(2);
+		var gas = BlobController.Instance.GetComponent<B2DGasBlob>();
+		Vector2 first = gas.Points[0] - gas.Center;
+		Assert.InRange(Mathf.Atan2(first.y, first.x) * Mathf.Rad2Deg, 85f, 95f);
 	}
 }
