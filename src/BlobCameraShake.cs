@@ -11,6 +11,7 @@ public class BlobCameraShake : MonoBehaviour {
     float shakeStrength;
     Transform trans;
     Vector3 orgPos;
+    Vector3 shakeOffset;
     void Start() {
         trans = transform;
         BlobController.Instance.OnBlobHeavyCollision += OnBlobHeavyCollision;
@@ -26,13 +27,14 @@ public class BlobCameraShake : MonoBehaviour {
     void Update() {
         if (shakeLife > 0) {
             shakeLife -= Time.deltaTime;
-            Vector3 cachedPosition = trans.position;
+            // The last frame's offset is taken off first, so offsets do not add up and the camera
+            // is back where it was once the shake ends.
+            Vector3 cachedPosition = trans.position - shakeOffset;
             float random = Random.RandomRange(-1f, 1f);
             float scale = random * shakeStrength * ShakeScale;
             Vector3 shakeMovement = new Vector3(scale * shakeNormal.x, scale * shakeNormal.y);
-            // Offsets accumulate from the current position each frame, so the camera does not
-            // return to orgPos.
-            trans.position = cachedPosition + shakeMovement;
+            shakeOffset = shakeLife > 0 ? shakeMovement : Vector3.zero;
+            trans.position = cachedPosition + shakeOffset;
         }
     }
 

@@ -375,7 +375,9 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 		// The static copy is updated too, so a new controller created in Awake keeps the evolved
 		// element.
 		savedMainDescription = MainDescription = evoDescription;
-		EvolutionTracker.Instance.LastUsedElement = MainDescription.name;
+		if (EvolutionTracker.Instance) {
+			EvolutionTracker.Instance.LastUsedElement = MainDescription.name;
+		}
 		StatusData.Reset();
 		
 		// A non-chain evolution locks further evolving, so its evo list is not reloaded.
@@ -389,7 +391,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 		RebuildShader();
 		AudioManager.Play("elementEvolves");
 		
-		bool firstTimeEvolved = !EvolutionTracker.Instance.ElementHasBeenEvolved(evoDescription.AtomicNumber);
+		bool firstTimeEvolved = !EvolutionTracker.Instance || !EvolutionTracker.Instance.ElementHasBeenEvolved(evoDescription.AtomicNumber);
 		if (OnBlobEvo != null) {
 			OnBlobEvo(MainDescription);
 		}
@@ -442,6 +444,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 			// Stops every running coroutine, including a BounceAnimation or CollsionWait, before
 			// the short bounce starts.
 			StopAllCoroutines();
+			collsionWait = false;
 			StartCoroutine(BounceAnimationShort());
 		}
 
@@ -914,6 +917,8 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 		// The object is deactivated before the body is destroyed; OnCollisionBegin ignores
 		// contacts while inactive.
 		gameObject.SetActive(false);
+		// Deactivating stopped a running CollsionWait, so its flag is cleared here.
+		collsionWait = false;
 		DestoryBlob();
 
 		if (SingleBehaviour<LabCamera>.Instance != null) {
@@ -950,8 +955,9 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 		int i = 0;
 		foreach (BlobEvo evo in MainDescription.evos)
 		{
-			if (evo.Condition == BlobEvoCondition.MIXING) {
-				// Only the first MIXING evolution is used; with none, the blob is only marked as
+			if (evo.Condition == BlobEvoCondition.MIXING && !EvoLock) {
+				// Only the first MIXING evolution is used; with none, or while evolving is locked
+				// and evoDescriptions still hold the last element's, the blob is only marked as
 				// exploded.
 				Evolve (evoDescriptions[i], evo);
 				return;

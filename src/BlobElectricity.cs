@@ -56,6 +56,8 @@ public class BlobElectricity : MonoBehaviour
 		bc.OnBlobNormalCollision+=OnBlobNormalCollision;
 		bc.GetBlobDrag().OnBlobTouch+=OnBlobTouch;
 		Reset();
+		// Spent ammo switched the aura off, so it is refilled when the aura comes on again.
+		ammo=20;
 
 	}
 	

@@ -75,7 +75,7 @@ public class BlobIceBlock : SingleBehaviour<BlobIceBlock>
 		else
 			AudioManager.Play("iceCrack"+Random.Range(1,5),Random.Range(0.8f,1.2f),1);
 			
-		GameObject hitE=hitEffects[(++nextHitEffect)%(hitEffects.Length-1)];
+		GameObject hitE=hitEffects[(++nextHitEffect)%hitEffects.Length];
 		hitE.transform.position=new Vector3(pos.x,pos.y,trans.position.z+0.2f);
 		hitE.GetComponent<EffectGroup>().Play();
 	}

@@ -171,8 +171,7 @@ public class BlobOutgrowth : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Finds the two path points nearest the current local position. If the first point is already
-	/// the nearest, second stays at index 0 with distance 9999.
+	/// Finds the two path points nearest the current local position.
 	/// </summary>
 	public void PreparePath(ref Vector2[] shapePath)
 	{
@@ -187,6 +186,9 @@ public class BlobOutgrowth : MonoBehaviour
 			float dist = (localPosToRoot - shapePath[i]).magnitude;
 			if(dist < first)
 			{
+				// The nearest so far becomes the second nearest.
+				second = first;
+				secondP = firstP;
 				first = dist;
 				firstP = i;
 			} 

@@ -26,12 +26,13 @@ public class BlobShake : MonoBehaviour {
         float distanceScale;
         float yOffset;
         Vector3 offset = pos - trans.position;
-        // Influence falls linearly to zero at 35 units from the impact and turns negative beyond.
+        // Influence falls linearly to zero at 35 units from the impact and turns negative beyond,
+        // where no shake starts.
         xScale = (influencePlusRange - offset.magnitude) / influencePlusRange;
         distanceScale = Random.Range(0.8f, 1.2f) * xScale;
         yOffset = orgY + (strength * ShakeScale * (distanceScale) * Mathf.Abs(normal.y));
         // startY of 0 marks no shake in progress, so impacts during a shake are ignored.
-        if (startY == 0) {
+        if (startY == 0 && distanceScale > 0) {
             shakeLife = ShakeLifeTime * strength * distanceScale;
             duration = shakeLife;
             startY = yOffset;

@@ -21,8 +21,8 @@ public class BlobSnow : MonoBehaviour
 		transform.position+=bct.position;
 		transform.parent=bct;
 		ps=particleSystem;
-		bc.blobGasController.SetSnowness(life/LifeTime);
 		life=LifeTime;
+		bc.blobGasController.SetSnowness(life/LifeTime);
 	}
 
 

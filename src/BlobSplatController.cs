@@ -75,7 +75,7 @@ public class BlobSplatController : MonoBehaviour {
 		lastNormal=normal;
 		GameObject splat=splatPool[((++nextSplat))%SplatAmmo];
 		splat.transform.position=pos;
-		splat.transform.eulerAngles=new Vector3(0,0,Vec2.Angle(data.WorldManifold.normal)*Mathf.Rad2Deg+90);
+		splat.transform.eulerAngles=new Vector3(0,0,Vec2.Angle(normal)*Mathf.Rad2Deg+90);
 		BlobSplat bs=splat.GetComponent<BlobSplat>();
 		bs.Color=bc.BlobColor;
 		bs.Wet=bc.MainDescription.Wet;

@@ -133,8 +133,8 @@ public class BlobVoice : SingleBehaviour<BlobVoice> {
         // Bigger groups lower the pitch: size 2.6 gives 1.2 less.
         float smallerPitch = (size-1.6f) * 1.2f;
 
-       //Just stopin the last sound
-        if(lastSource!= null)
+       //Just stopin the last sound, if the pooled source still holds it
+        if(lastSource!= null && lastSource.clip == AudioManager.GetClip(lastSound))
             lastSource.Stop();
 
         lastSound = symbol;

@@ -92,6 +92,8 @@ public class MiniBlobController : MonoBehaviour {
                     growMiniBlob.Grow(dieMiniBlob.Size);
                     growList.Add(dieMiniBlob);
                     dieMiniBlob.Merge(growMiniBlob);
+                    // A dragged blob that was absorbed merges into no other.
+                    if (dieMiniBlob == miniBlob) break;
                 }
             }
         }

@@ -30,6 +30,10 @@ public class MiniBlobFace : MonoBehaviour {
 
         ResetBlink();
     }
+
+    void OnDestroy() {
+        if (SimplyTouch.Instance != null) SimplyTouch.Instance.OnTouch -= OnTouch;
+    }
 	
     void ResetBlink() {
         blinkTime = Random.Range(2f, 10f);

@@ -73,6 +73,21 @@ public class LabTests
 	}
 
 	[Fact]
+	public void LandingsStillSoundAfterTheElementChangesMidLanding() {
+		var player = Returning("S");
+		Host.LoadScene("Lab");
+		for (int i = 0; i < 300 && player.Line("sound elementSoftLands") < 0; i++) Host.Frame();
+		BlobController.Instance.ChangeBlobDescription("S", true);
+		Host.Run(2);
+		int before = player.Lines.Count;
+		Vector2 from = At(Blob().gameObject);
+		Host.Drag(from, from + new Vector2(0, 200), 20);
+		Host.FeedInput();
+		Host.Run(3);
+		Assert.Contains("sound elementSoftLands", player.Lines.GetRange(before, player.Lines.Count - before));
+	}
+
+	[Fact]
 	public void AToyComesOutOfTheBoxAndCanBeThrown() {
 		current = Returning("S");
 		Host.LoadScene("Lab");
