@@ -313,6 +313,8 @@ namespace SelnoNor
 
 		public void SetDebugPlatform(NorvoRa.Platform platform)
 		{
+			// The cached configuration is dropped, so the requested platform is looked up.
+			_activePlatformConfiguration = null;
 			_activePlatformConfiguration = FetchPlatformConfiguration(platform);
 		}
 
@@ -460,6 +462,9 @@ namespace SelnoNor
 							StartCoroutine(CloseTarget());
 						}
 					});
+				} else {
+					// Nothing to open, so the target closes at once.
+					StartCoroutine(CloseTarget());
 				}
 			}
 		}

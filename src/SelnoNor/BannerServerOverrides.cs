@@ -24,10 +24,12 @@ public class BannerServerOverrides {
 
 			if (!string.IsNullOrEmpty(www.error)) {
 				Debug.LogWarning("Error for url " + GetURL() + ": " + www.error);
+				www.Dispose();
 				yield break;
 			}
 
 			string res = www.text;
+			www.Dispose();
 			// Yields after reading and after parsing to split the work across frames.
 			yield return null;
 

@@ -71,8 +71,8 @@ namespace SelnoNor {
 
         public override void FadeIn() {
             // Which child is active decides which fade runs, so FadeIn, FadeOut and IsFading stay
-            // on the same path.
-            if (video.gameObject.activeSelf) {
+            // on the same path. Without a video child the overlay fades.
+            if (video != null && video.gameObject.activeSelf) {
                 video.FadeIn(_controller.videoBackgroundColor);
             } else {
                 _controller.fadeQuad.Fade(_fadedOverlayColor, overlayColor, 0.05f);
@@ -80,7 +80,7 @@ namespace SelnoNor {
         }
 
         public override void FadeOut() {
-            if (video.gameObject.activeSelf) {
+            if (video != null && video.gameObject.activeSelf) {
                 video.FadeOut(_controller.videoBackgroundColor);
             } else {
                 _controller.fadeQuad.Fade(overlayColor, _fadedOverlayColor, 0.05f);
@@ -88,7 +88,7 @@ namespace SelnoNor {
         }
 
         public override bool IsFading() {
-            if (video.gameObject.activeSelf) {
+            if (video != null && video.gameObject.activeSelf) {
                 return video.IsFading();
             } else {
                 return _controller.fadeQuad.IsFading();

@@ -101,6 +101,15 @@ namespace SelnoNor
             return newInstance.materialInstance;
         }
 
+        private void OnDestroy()
+        {
+            // The copies made in Start go with the banner.
+            if (_fadeMaterialInstances == null)
+                return;
+            for (int i = 0; i < _fadeMaterialInstances.Count; i++)
+                Destroy(_fadeMaterialInstances[i].materialInstance);
+        }
+
         class MaterialInstance
         {
             public Material sharedMaterial;

@@ -73,11 +73,14 @@ public class BannerTests
 		Assert.Contains(player.Lines, l => l.StartsWith(OutwardLink));
 	}
 
+	/// <summary>Also for a big banner without a video child.</summary>
 	[Theory]
 	[InlineData(BannerTarget.WebView, "https://plants.example/campaign")]
 	[InlineData(BannerTarget.Store, "https://store.example/plants")]
-	public void WebTargetsOpenOnlyBehindThePassedGate(BannerTarget target, string url) {
+	[InlineData(BannerTarget.WebView, "https://plants.example/campaign", false)]
+	public void WebTargetsOpenOnlyBehindThePassedGate(BannerTarget target, string url, bool withVideo = true) {
 		var player = Title(target);
+		if (!withVideo) ((BigBanner)BannerController.Instance.bannerCampaigns[0].bannerPrefab).video = null;
 		OpenTarget(player);
 		Assert.True(ParentalLock.visible);
 		Assert.True(MelreDor.Native.Device.GateShown);
@@ -89,6 +92,17 @@ public class BannerTests
 		MelreDor.Native.Device.CloseWebView();
 		Host.Run(1);
 		Assert.Single(player.Lines, l => l.StartsWith(OutwardLink));
+		Assert.Equal(BannerController.BannerState.ShowingBigBanner, State());
+	}
+
+	[Fact]
+	public void StoreTargetWithoutAStoreClosesAgain() {
+		var player = Title(BannerTarget.Store);
+		BannerController.Instance.GetPlatformConfiguration().storeURL = "";
+		OpenTarget(player);
+		Assert.False(MelreDor.Native.Device.GateShown);
+		Assert.Equal(BannerController.BannerState.ShowingBigBanner, State());
+		Assert.Equal(0.2f, BannerController.Instance.GetMasterVolumeTarget());
 	}
 
 	[Fact]
