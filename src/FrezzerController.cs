@@ -131,6 +131,8 @@ public class FrezzerController : SingleBehaviour<FrezzerController> {
 			isSoundFadingOut = true;
 			AudioManager.Play("showerOff", false);
 		} else if (frezzNozzle.IsOn) {
+			// Grabbed again during the fade-out, so the next release plays the off sound again.
+			isSoundFadingOut = false;
 			if (audio.volume < 1f) {
 				audio.volume = 1f;
 			}

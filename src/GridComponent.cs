@@ -114,7 +114,7 @@ public class GridComponent : MonoBehaviour
 		// Activation order of the game objects is very important! :D
 		if ( !icon && gridComponentElement != null) {
 			gridComponentElement.transform.parent = transform;
-			gridComponentElement.transform.localRotation = transform.rotation;
+			gridComponentElement.transform.rotation = transform.rotation;
 		}
 
 		// The picked tile never shows an icon for itself; the icon flies in from the picked tile's

@@ -3,7 +3,8 @@ using UnityEngine;
 public class IntervalRotator : MonoBehaviour
 {
 	
-	private Transform defaultTransform;
+	private Vector3 defaultPosition;
+	private Quaternion defaultRotation;
 	
 	private bool rotating = false;
 	private float rotationLerpSpeed = 10.0f;
@@ -14,9 +15,9 @@ public class IntervalRotator : MonoBehaviour
 	
 	void Awake()
 	{
-		// This keeps a reference to the same Transform, not a copy, so Reset sets the transform's
-		// position and rotation to their own current values.
-		defaultTransform = transform;
+		// The pose Reset goes back to.
+		defaultPosition = transform.position;
+		defaultRotation = transform.rotation;
 		targetRotation = transform.rotation;
 
 	}
@@ -54,7 +55,7 @@ public class IntervalRotator : MonoBehaviour
 	
 	private void Reset()
 	{
-		this.transform.position = defaultTransform.position;
-		this.transform.rotation = defaultTransform.rotation;
+		this.transform.position = defaultPosition;
+		this.transform.rotation = defaultRotation;
 	}
 }

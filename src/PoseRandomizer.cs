@@ -7,10 +7,11 @@ public class PoseRandomizer : SingleBehaviour<PoseRandomizer>
 	public void RandomizeBlobPose(List<string> animationClipNames)
 	{
 		
-		// The integer Random.Range excludes its maximum, so every index is valid. An empty list
-		// throws here.
-		int randAnimationIndex = Random.Range(0, animationClipNames.Count);
-		string randAnimationName = animationClipNames[randAnimationIndex];
+		// Unwanted animations are never chosen. The integer Random.Range excludes its maximum, so
+		// every index is valid. An empty list throws here.
+		List<string> wantedClipNames = animationClipNames.FindAll(n => System.Array.IndexOf(unwantedAnimations, n) < 0);
+		int randAnimationIndex = Random.Range(0, wantedClipNames.Count);
+		string randAnimationName = wantedClipNames[randAnimationIndex];
 		
 		AnimationClip randAnimationClip = BlobFaceController.Instance.BlobFaceAnimation.GetClip(randAnimationName);
 		

@@ -144,8 +144,11 @@ public class SpinWheel : SingleBehaviour<SpinWheel> {
 		NativeBox2D.API.SetGravity(B2DWorld.Instance.World, gravity);
 	}
 	void UpdateVelocitys() {
-		if(AnglureVelocity!=0) {
+		// A speed within one friction step stops, instead of flipping sign.
+		if(Mathf.Abs(AnglureVelocity) > generalFriction) {
 			AnglureVelocity-= AnglureVelocity>0? generalFriction : -generalFriction;
+		} else {
+			AnglureVelocity = 0;
 		}
 		if((AnglureVelocity>0 && AnglureVelocity < 0.0001f) || (AnglureVelocity<0 && AnglureVelocity > -0.0001f) ) {
 			AnglureVelocity = 0;

@@ -92,7 +92,7 @@ public class SpinnerController : MonoBehaviour
 						splatTime = Random.RandomRange(0.2f, 0.8f);
 						if(splatPool.Count != 0)
 						{
-							int index = Random.RandomRange(0, splatPool.Count-1);
+							int index = Random.RandomRange(0, splatPool.Count);
 							SpinnerSplat ss = splatPool[index];
 							splatPool.Remove(ss);
 							activeSplats.Add(ss);

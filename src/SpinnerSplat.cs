@@ -33,7 +33,7 @@ public class SpinnerSplat : MonoBehaviour
 		if(!started)
 			Start();
 			
-		GetComponent<MeshFilter>().mesh = SplatMeshes[Random.Range(0, SplatMeshes.Length-1)];
+		GetComponent<MeshFilter>().mesh = SplatMeshes[Random.Range(0, SplatMeshes.Length)];
 		
 		// The scale falls between 1.3 and 2.8.
 		orgS = s = Random.RandomRange(0.5f, 2f)+0.8f;

@@ -321,7 +321,8 @@ public class ToyDrag : MonoBehaviour
 
     float sx = trans.position.x;
     float sy = trans.position.y;
-    float ss = trans.localScale.x;
+    // The scale relative to the original, which the loop multiplies back in.
+    float ss = trans.localScale.x / orgScale;
     
     float cx = target.x - sx;
     float cy = target.y - sy;

@@ -61,11 +61,11 @@ public class VisualAttribute : MonoBehaviour
 
 		if(isDisplay)
 		{
-			// With two or more badges, the stack is shifted down by half a Spacing to keep it
-			// centred.
+			// With two or more badges, the stack spans n-1 Spacings and is shifted down by half of
+			// that to keep it centred.
 			if(n >= 2)
 			{
-				transform.localPosition -= Vector3.up * Spacing * 0.5f;
+				transform.localPosition -= Vector3.up * Spacing * 0.5f * (n - 1);
 			}
 		}
 		
