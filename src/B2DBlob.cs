@@ -60,11 +60,11 @@ public class B2DBlob : AB2DBlob
 		// near-zero density barely changes the core's mass.
 		ShapeDef centerShapeDef = new ShapeDef (0.0001f);
 		centerShapeDef.groupIndex = -2;
-		centerShapeDef.catogoryBits = (int)ToyShieldCatogoryBits;
-		centerShapeDef.maskBits = (int)ToyShieldMaskBits;
+		centerShapeDef.catogoryBits = ToyShieldCatogoryBits;
+		centerShapeDef.maskBits = ToyShieldMaskBits;
 		API.AddCircleShape (centerBolbBone.Body, min * 1.5f, centerShapeDef);
-		centerShapeDef.catogoryBits = (int)ToyShield2CatogoryBits;
-		centerShapeDef.maskBits = (int)ToyShield2MaskBits;
+		centerShapeDef.catogoryBits = ToyShield2CatogoryBits;
+		centerShapeDef.maskBits = ToyShield2MaskBits;
 		API.AddCircleShape (centerBolbBone.Body, min, centerShapeDef);
 
 		triggerBolbBone = new B2BlobBone ();
@@ -146,10 +146,10 @@ public class B2DBlob : AB2DBlob
 		// group 0.
 		if (nonCollide) {
 			shapeDef.groupIndex = -1;
-			shapeDef.catogoryBits = (int)BoneCatogoryBits;
-			shapeDef.maskBits = (int)BoneMaskBits;
+			shapeDef.catogoryBits = BoneCatogoryBits;
+			shapeDef.maskBits = BoneMaskBits;
 		} else {
-			shapeDef.catogoryBits = (int)CoreCatogoryBits;
+			shapeDef.catogoryBits = CoreCatogoryBits;
 		}
 		bone.Radius = radius;
 		bone.Body = API.CreateBody (B2DWorld.Instance.World, bd);
@@ -204,8 +204,7 @@ public class B2DBlob : AB2DBlob
 	/// </summary>
 	IntPtr CreateJoint (IntPtr body1, IntPtr body2, Vector2 offset)
 	{
-		DistanceJointDef distance;
-		distance = new DistanceJointDef (); 
+		DistanceJointDef distance = new DistanceJointDef ();
 
 		distance.bodyA = body1;
 		distance.bodyB = body2;
@@ -443,8 +442,8 @@ public class B2BlobBone
 		if (StickyJoint != IntPtr.Zero) {
 			Vector2 force;
 			API.JointGetReactionForce (StickyJoint, Time.fixedDeltaTime, out force);
-			float num = force.magnitude;
-			if (num > 0.01f) {
+			float forceMagnitude = force.magnitude;
+			if (forceMagnitude > 0.01f) {
 				StickyTime += Time.deltaTime;
 				if (StickyTime >= StickyLifeTime && StickyLifeTime != 0) {
 					RemoveStickyJoint ();
@@ -460,7 +459,7 @@ public class B2BlobBone
 				if (dir != Vector2.zero)
 					maxForce = Ease.ExpoEaseOut (Vector2.Dot (StickyNormal, dir), 0.2f, 0.8f, 1);
 			}
-			if (num >= 0.04f * StickyStrength * maxForce)
+			if (forceMagnitude >= 0.04f * StickyStrength * maxForce)
 				RemoveStickyJoint ();
 		}
 	}

@@ -41,7 +41,7 @@ public class B2DGasBlob : AB2DBlob
 		centerShapeDef.friction = Friction;
 		centerShapeDef.restitution = Restitution;
 		centerShapeDef.groupIndex = -2;
-		centerShapeDef.catogoryBits = (int)CoreCatogoryBits;
+		centerShapeDef.catogoryBits = CoreCatogoryBits;
 		API.AddCircleShape (centerBody, min, centerShapeDef);
 
 		boneBodys = new IntPtr[edges];
@@ -80,11 +80,11 @@ public class B2DGasBlob : AB2DBlob
 	
 		// The camera collider is added only when a LabCamera exists.
 		if (LabCamera.Instance != null) {
-			ShapeDef Cameracollider = new ShapeDef (0.0001f);
-			Cameracollider.groupIndex = -2;
-			Cameracollider.catogoryBits = (int)ToyShield2CatogoryBits;
-			Cameracollider.maskBits = (int)ToyShield2MaskBits;
-			API.AddCircleShape (centerBody, min * 1.2f, Cameracollider);
+			ShapeDef cameraCollider = new ShapeDef (0.0001f);
+			cameraCollider.groupIndex = -2;
+			cameraCollider.catogoryBits = ToyShield2CatogoryBits;
+			cameraCollider.maskBits = ToyShield2MaskBits;
+			API.AddCircleShape (centerBody, min * 1.2f, cameraCollider);
 		}
 	}
 
@@ -184,19 +184,17 @@ public class B2DGasBlob : AB2DBlob
 		Center = Vector2.zero;
 		int i = 0;
 
-		IntPtr p;
-		foreach (IntPtr a in boneBodys) {
+		foreach (IntPtr bone in boneBodys) {
 			Vector2 boneWorldPos;
-			p = a;
-			API.GetPosition (p, out boneWorldPos);
+			API.GetPosition (bone, out boneWorldPos);
 			// Each Point is the midpoint between the core and a bone, and Center is their mean.
 			Center += Points [i++] = pos + (boneWorldPos - pos) * 0.5f;
 
 			Vector2 v;
-			API.GetLinearVelocity (p, out v);
+			API.GetLinearVelocity (bone, out v);
 			// Bones lose 10% of their velocity each step, dragged or not.
 			v += (Vector2.zero - v) * 0.1f;
-			API.SetLinearVelocity (p, v);
+			API.SetLinearVelocity (bone, v);
 		}
 		Center /= i;
 	}

@@ -8,8 +8,8 @@ using UnityEngine;
 public class B2DIceBlob : AB2DBlob {
 	public Mesh CollisionMesh;
   public float Width;
-	public LayerMask ToyShield2CatogoryBits = (LayerMask)(int)1;
-	public LayerMask ToyShield2MaskBits = (LayerMask)(-1);
+	public LayerMask ToyShield2CatogoryBits = 1;
+	public LayerMask ToyShield2MaskBits = -1;
 	
 	IntPtr centerBody;
   IntPtr mouseJoint;
@@ -71,8 +71,8 @@ public class B2DIceBlob : AB2DBlob {
 		if(SingleBehaviour<LabCamera>.Instance != null){
     NativeBox2D.ShapeDef gShape = new NativeBox2D.ShapeDef(0.0001f);
 			gShape.groupIndex = -2;
-			gShape.catogoryBits = (int)ToyShield2CatogoryBits;
-			gShape.maskBits = (int)ToyShield2MaskBits;
+			gShape.catogoryBits = ToyShield2CatogoryBits;
+			gShape.maskBits = ToyShield2MaskBits;
 			NativeBox2D.API.AddCircleShape(centerBody, Width*0.5f, gShape);
 		}
   }
