@@ -225,7 +225,7 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 			}
 		}
 		else if (MainDescription.ShapeType == BlobShapeType.GAS) {
-			blobGasController.Update(ref b2GasBlob.Points,(Vector3)b2GasBlob.Velocity, currentB2Blob.Center);
+			blobGasController.Update(ref b2GasBlob.Points,b2GasBlob.Velocity, currentB2Blob.Center);
 			center = currentB2Blob.Center;
 			angle = blobGasController.Angle;
 			ShadowWidth = blobGasController.Width;

@@ -146,11 +146,11 @@ public class BlobGasController  {
 				Vector2 target = i == 0? Vec2.New(trans.position): Vec2.New(tailObjets[i-1].transform.position);
 				
 				
-				Vector2 current = (Vector2)tailObjets[i].transform.position;
+				Vector2 current = tailObjets[i].transform.position;
 				
 				// Each tail chases the one ahead, so tailSpeed acts as a 0..1 follow factor; 1
 				// snaps, 0 freezes.
-				tailObjets[i].transform.position = (Vector3)(current+(target-current)*tailSpeed);
+				tailObjets[i].transform.position = current+(target-current)*tailSpeed;
 				
 				Vector3 euler = tailObjets[i].transform.localEulerAngles;
 				tailObjets[i].transform.localEulerAngles = new Vector3(euler.x, euler.y, euler.z + ((i%2==0)? 1.5f: -1.5f));
@@ -159,7 +159,7 @@ public class BlobGasController  {
 			}
 		}
 		
-		Angle = Mathf.LerpAngle(Angle, Vec2.Angle((Vector2)Velocity), 1); 
+		Angle = Mathf.LerpAngle(Angle, Vec2.Angle(Velocity), 1); 
 	}
 
 	public void Destroy(){

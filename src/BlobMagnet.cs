@@ -25,7 +25,7 @@ public class BlobMagnet : MonoBehaviour {
 			// pulled.
 			origin.x += Random.RandomRange(-1f,1f)*2f *oc.Voltage;
 
-			bc.ApplyForce((Vector2)((origin - bc.transform.position) * s));
+			bc.ApplyForce((origin - bc.transform.position) * s);
 		}
 	}
 }

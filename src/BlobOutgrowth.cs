@@ -75,7 +75,7 @@ public class BlobOutgrowth : MonoBehaviour
 	/// Velocity is the change since the last call, so it is per frame rather than per second.
 	/// </summary>
 	public void UpdateRotation(){
-		Vector2 velocity = (Vector2)(trans.position - lastPos);
+		Vector2 velocity = trans.position - lastPos;
 		lastPos = trans.position;
 
 		if(hard)
@@ -105,7 +105,7 @@ public class BlobOutgrowth : MonoBehaviour
 		if(!hard && FollowRotation)
 		{
 			// The offset is scaled by RotationRate, so a 0 rate leaves the rotation unchanged.
-			float vecRot = Vec2.Angle((Vector2)(trans.localPosition)) *  Mathf.Rad2Deg;
+			float vecRot = Vec2.Angle(trans.localPosition) *  Mathf.Rad2Deg;
 			float difDirection = Mathf.DeltaAngle(vecRot, orgRot);
 			targetRotation += difDirection * RotationRate;
 		}
@@ -175,7 +175,7 @@ public class BlobOutgrowth : MonoBehaviour
 	/// </summary>
 	public void PreparePath(ref Vector2[] shapePath)
 	{
-		Vector2 localPosToRoot = (Vector2)trans.localPosition;
+		Vector2 localPosToRoot = trans.localPosition;
 
 		float first = 9999, second = 9999;
 		int firstP=0, secondP = 0;

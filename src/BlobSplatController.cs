@@ -57,7 +57,7 @@ public class BlobSplatController : MonoBehaviour {
 	
 	public void OnCollsion(B2DCollisionData data,float force)
 	{
-		Vector3 pos=(Vector3)data.WorldManifold.pointA;
+		Vector3 pos=data.WorldManifold.pointA;
 		// Skips a zero contact point, a contact in an already used frame, or a spent controller.
 		if(pos==Vector3.zero || drawBlock || dead)
 			return;

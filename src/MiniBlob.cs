@@ -155,7 +155,7 @@ public class MiniBlob : MonoBehaviour {
             body.Start();
         }
         body.enabled = true;
-        NativeBox2D.API.SetLinearVelocity(body.body, (Vector2)velocity);
+        NativeBox2D.API.SetLinearVelocity(body.body, velocity);
 
         mat.color = bd.ShapeType == BlobShapeType.GAS ? bd.GasColor : bd.BlobColor;
 
