@@ -44,7 +44,7 @@ public class LabDrag : SingleBehaviour<LabDrag> {
 
         if (touch != null) {
             if (touch.State == STTouchState.Hold) {
-                Vector3 pos = (Vector3) touch.Position;
+                Vector3 pos = touch.Position;
 
                 Vector3 delta = pos - lastPos;
 
@@ -75,7 +75,7 @@ public class LabDrag : SingleBehaviour<LabDrag> {
             foreach (STTouch t in touches) {
                 // Touches already used by other handlers are ignored.
                 if (t.State == STTouchState.Press && !t.Used) {
-                    lastPos = (Vector3)t.Position;
+                    lastPos = t.Position;
                     dragDist = 0;
                     touch = t;
                     draging = false;

@@ -111,7 +111,7 @@ public class LabIntro : MonoBehaviour
 	private IEnumerator MoveCamCR(Vector2 target, float d, EaseDelegate ease) {
 		float t = 0f;
 		
-		Vector2 begin = (Vector2) cam.transform.position;
+		Vector2 begin = cam.transform.position;
 		Vector2 change = target - begin;
 		
 		while (t <= d) {

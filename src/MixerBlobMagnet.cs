@@ -21,7 +21,7 @@ public class MixerBlobMagnet : MonoBehaviour
 	{	
 		// The pull grows with distance from the start position, and Xfactor scales only the
 		// horizontal part.
-		Vector2 force = (Vector2)(orgPos - bc.transform.position);
+		Vector2 force = orgPos - bc.transform.position;
 		force.x *= Xfactor;
 		
 		bc.ApplyForce(force * 2);

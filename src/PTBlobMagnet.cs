@@ -15,7 +15,7 @@ public class PTBlobMagnet : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Pulls the blob toward this object's starting position with strength 10 times the offset.
-		Vector2 force =  (Vector2)((orgPos-bc.transform.position)*10f);
+		Vector2 force =  (orgPos-bc.transform.position)*10f;
 		// No force is applied beyond a magnitude of 100, which is a distance greater than 10
 		// units.
 		if(force.magnitude>100f)return;

@@ -66,8 +66,8 @@ public class PeriodicTableCamera : SingleBehaviour<PeriodicTableCamera> {
     {
 
         // Width and height are in world units, used by the bounds clamp.
-        Vector2 rightTop = (Vector2) camera.ScreenToWorldPoint(new Vector3(camera.pixelWidth, camera.pixelHeight, camera.nearClipPlane));
-        Vector2 leftBottom = (Vector2)camera.ScreenToWorldPoint(new Vector3(0, 0, camera.nearClipPlane));
+        Vector2 rightTop = camera.ScreenToWorldPoint(new Vector3(camera.pixelWidth, camera.pixelHeight, camera.nearClipPlane));
+        Vector2 leftBottom = camera.ScreenToWorldPoint(new Vector3(0, 0, camera.nearClipPlane));
 
         cameraWidth = rightTop.x - leftBottom.x;
         cameraHeight = rightTop.y - leftBottom.y;

@@ -27,7 +27,7 @@ public class ToyDrag : MonoBehaviour
   public event ToyDragDelegate OnToyStopDrag;
   
   public LayerMask SpawnCategoryBits = (LayerMask)1;
-  public LayerMask SpawnMaskBits = (LayerMask)(-1);
+  public LayerMask SpawnMaskBits = -1;
 
   public bool Draging = false;
 

@@ -41,6 +41,6 @@ public class VisualSymbol : MonoBehaviour {
 		
 		// Right alignment shifts the symbol left by its full laid-out width, where n counts only
 		// the letters actually drawn.
-		if(rightAligned) transform.position -= Vector3.right * (float)n * Spacing;
+		if(rightAligned) transform.position -= Vector3.right * n * Spacing;
 	}
 }
