@@ -17,17 +17,4 @@ namespace Newtonsoft.Json
     Auto = 4,
     All = Arrays | Objects,
   }
-
-  public enum Required
-  {
-    Default,
-    AllowNull,
-    Always,
-  }
-  
-  public enum ConstructorHandling
-  {
-    Default = 0,
-    AllowNonPublicDefaultConstructor = 1,
-  }
 }
