@@ -14,7 +14,7 @@ public class BopAnimation : MonoBehaviour
 	{
 		trans = transform;
 		// A random phase in [0, π) keeps copies from bopping in step.
-		timer = UnityEngine.Random.Range(0, (float)Math.PI);
+		timer = UnityEngine.Random.Range(0, Mathf.PI);
 	}
 	
 	private void Update()

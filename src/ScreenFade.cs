@@ -122,9 +122,9 @@ public class ScreenFade : SingleBehaviour<ScreenFade> {
 		GL.Viewport(new Rect(0,0,Screen.width,Screen.height));
 		GL.Begin(GL.QUADS);
 		GL.Vertex3(0.0f, 0.0f, depth);
-		GL.Vertex3(0.0f, (float)Screen.height, depth);
-		GL.Vertex3((float)Screen.width, (float)Screen.height, depth);
-		GL.Vertex3((float)Screen.width, 0.0f, depth);
+		GL.Vertex3(0.0f, Screen.height, depth);
+		GL.Vertex3(Screen.width, Screen.height, depth);
+		GL.Vertex3(Screen.width, 0.0f, depth);
 		GL.End();
 		GL.PopMatrix();  
 	}
