@@ -188,19 +188,18 @@ public class BlobController : SingleBehaviour<BlobController>, B2DCollisionListe
 			center = currentB2Blob.Center;
 		}
 		else if (MainDescription.ShapeType == BlobShapeType.BLOB) {
-			// The names are swapped: "right" collects the smallest left edge and "left" the
-			// largest right edge, so left - right is the full width of the blob across all bones.
-			float right = 9999;
-			float left = -9999;
+			// The leftmost and rightmost bone edges give the full width of the blob.
+			float left = 9999;
+			float right = -9999;
 			foreach (B2BlobBone bone in b2Blob.BlobBones) {
 				center += bonePoses[i] = bone.LastPos;
 				angle += bone.Angle;
 				
-				right = Mathf.Min(bone.LastPos.x - bone.Radius, right);
-				left = Mathf.Max(bone.LastPos.x + bone.Radius, left);
+				left = Mathf.Min(bone.LastPos.x - bone.Radius, left);
+				right = Mathf.Max(bone.LastPos.x + bone.Radius, right);
 				++i;
 			}
-			ShadowWidth = left - right;
+			ShadowWidth = right - left;
 			// Dividing by i assumes at least one bone; with no bones the average would be a
 			// division by zero.
 			angle /= i;

@@ -34,7 +34,7 @@ public class BlobGasController  {
 	/// Rebuilds everything from scratch: Destroy first so objects from a previous description never
 	/// leak. Snow colour wins over storm colour when both flags are set.
 	/// </summary>
-	public void ApplyNewGas(BlobDescription bd, bool coldBoot, bool bootStory){
+	public void ApplyNewGas(BlobDescription bd, bool coldBoot, bool stormBoot){
 
 		Destroy ();
 		tailSpeed = bd.GasTailSpeed;
@@ -47,7 +47,7 @@ public class BlobGasController  {
 		{
 			// The prefab's start colour is changed before each Instantiate so the clone inherits
 			// it; this also leaves the prefab asset itself tinted.
-			bd.GasParticleSystem.particleSystem.startColor = coldBoot?SnowColor:bootStory?StormColor:bd.GasColor;
+			bd.GasParticleSystem.particleSystem.startColor = coldBoot?SnowColor:stormBoot?StormColor:bd.GasColor;
 			ParticleSystem ps = particleSystems[i] = ((GameObject)GameObject.Instantiate(bd.GasParticleSystem,trans.position, Quaternion.identity)).particleSystem;
 			ps.startLifetime = Random.Range(2f,5f);
 			ps.transform.parent = trans;

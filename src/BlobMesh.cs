@@ -62,7 +62,6 @@ public class BlobMesh {
 	int[] createIndicesBuffer(int vc)
 	{
 		int[] indices = new int[vc * 3];
-		float dif = 2 * Mathf.PI / (vc - 1);
 
 		for (int i = 1; i < vc; i++)
 		{

@@ -198,7 +198,7 @@ public class MiniBlob : MonoBehaviour {
             float frac = t / d;
             // The small forward offset keeps the shrinking blob behind the one it joins.
             trans.position = Vector3.Lerp(startPos, otherTrans.position + Vector3.forward * 0.1f, frac);
-            meshScale = Mathf.Lerp(startScale, mergeWith.meshScale * 0.9f, frac * 1);
+            meshScale = Mathf.Lerp(startScale, mergeWith.meshScale * 0.9f, frac);
             yield return new WaitForEndOfFrame();
         }
         Remove();

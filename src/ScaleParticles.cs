@@ -17,6 +17,6 @@ public class ScaleParticles : MonoBehaviour
 		// Follows only localScale.x; y and z are ignored.
 		ps.startSize = orgSize*trans.localScale.x;
 		// Emission rate becomes the x scale itself, not a multiple of the original rate.
-		ps.emissionRate = 1*trans.localScale.x;
+		ps.emissionRate = trans.localScale.x;
 	}
 }
