@@ -73,27 +73,25 @@ public class BurnerController : MonoBehaviour {
 			audio.pitch = 0.9f + heat * 0.2f;
 		}
 
-		float _hot = heat;
-
-		liquid.Intencity = _hot;
+		liquid.Intencity = heat;
 
 		SmokeEmitter.startColor = blobController.SmokeColor;
 		// The eased value is scaled to 14 minus 2. Rates of 2 or less are turned off.
-		SmokeEmitter.emissionRate = (14f * Ease.SineEaseIn(_hot, 0.25f, 1f, 1f) - 2f);
+		SmokeEmitter.emissionRate = (14f * Ease.SineEaseIn(heat, 0.25f, 1f, 1f) - 2f);
 
 		if (SmokeEmitter.emissionRate <= 2f) {
 			SmokeEmitter.emissionRate = 0f;
 		}
 
-		BubbleEmitter.emissionRate = 100f * _hot;
+		BubbleEmitter.emissionRate = 100f * heat;
 
 		// The face follows the heat only until a heat evolution has happened.
 		if(!blobController.GotEvolutionForCondition(BlobEvoCondition.HEAT)) {
-			blobFace.Happy = _hot > 0.2f;
+			blobFace.Happy = heat > 0.2f;
 		}
 
 		// Hotness moves toward heat×100 by at most 20 per second.
-		blobController.StatusData.Hotness = Mathf.MoveTowards(blobController.StatusData.Hotness, _hot * 100f, 20f*Time.deltaTime);
+		blobController.StatusData.Hotness = Mathf.MoveTowards(blobController.StatusData.Hotness, heat * 100f, 20f*Time.deltaTime);
 	}
 
 

@@ -112,7 +112,7 @@ public class FrezzerController : SingleBehaviour<FrezzerController> {
 
 		// Freezing needs cold of at least 0.8, and the effect and sound play only when Frezz
 		// reports success.
-		if (!bc.StatusData.Frozzen && bc.StatusData.Coldness >= 80) {
+		if (!bc.StatusData.Frozzen && bc.StatusData.Coldness >= BlobStatusData.FrezzLimit) {
 			if (bc.Frezz()) {
 			    spawnEffect.GetComponent<EffectGroup>().Stop();
 			    spawnEffect.transform.position = bc.transform.position;

@@ -39,14 +39,14 @@ public class LabCamera : SingleBehaviour<LabCamera> {
 
 		if (freeMode)
 		{
-			Vector3 newPos = base.transform.position; 
+			Vector3 newPos = transform.position; 
 			newPos.x = freeModePos.x; newPos.y = freeModePos.y; 
 			tarPos = pos + (newPos - pos)*10.0f* Time.deltaTime;
 			transform.position = tarPos;
 		}
 		else 
 		{
-			tarPos = new Vector3(target.position.x, target.position.y, base.transform.position.z);
+			tarPos = new Vector3(target.position.x, target.position.y, transform.position.z);
 		}
         
         transform.position = tarPos;

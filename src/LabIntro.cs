@@ -47,7 +47,7 @@ public class LabIntro : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 		
 		labCam.enabled = false;
-		SingleBehaviour<LabDrag>.Instance.enabled = false;
+		labDrag.enabled = false;
 		bc.Supend();
 		
 		foreach (STColliderButton btn in DisableButtons) {

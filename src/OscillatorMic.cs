@@ -28,7 +28,7 @@ public class OscillatorMic : SingleBehaviour<OscillatorMic>
 	void Start () 
 	{
 		btn = GetComponent<STColliderButton>();
-		trans = base.transform;
+		trans = transform;
 		orgScale = trans.localScale;
 		
 		btn.OnSTColliderButtonRelease += OnSTColliderButtonRelease;

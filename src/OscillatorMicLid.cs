@@ -16,6 +16,6 @@ public class OscillatorMicLid : MonoBehaviour
 	void Update () 
 	{
 		// Shown while the slider is inactive; with Invert, shown only while it is active.
-		this.rend.enabled = !(!oc.SliderActive == Invert);
+		this.rend.enabled = oc.SliderActive == Invert;
 	}
 }

@@ -12,7 +12,7 @@ public class OscillatorRope : MonoBehaviour
 	
 	void Start () 
 	{
-		trans = base.transform;
+		trans = transform;
 		offset = trans.position - child.position;
 		p = trans.position;
 	}

@@ -47,7 +47,7 @@ public class ToyBox : SingleBehaviour<ToyBox>
 		
 		// A toy starts on a shelf if the blob is magnetic, or has at least 0.2 effect voltage and
 		// is not gas. It costs one ammo.
-		bool magnetActive = bc.StatusData.EffectVoltage >= 0.2f && bc.MainDescription.ShapeType != BlobShapeType.GAS;
+		bool magnetActive = bc.StatusData.EffectVoltage >= BlobStatusData.VoltageLimit && bc.MainDescription.ShapeType != BlobShapeType.GAS;
 		
 		if (bc.MainDescription.Magnetic || magnetActive) {
 			PlaceMagneticToy();

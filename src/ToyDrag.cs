@@ -26,7 +26,7 @@ public class ToyDrag : MonoBehaviour
   public event ToyDragDelegate OnToyDrag;
   public event ToyDragDelegate OnToyStopDrag;
   
-  public LayerMask SpawnCategoryBits = (LayerMask)1;
+  public LayerMask SpawnCategoryBits = 1;
   public LayerMask SpawnMaskBits = -1;
 
   public bool Draging = false;
