@@ -112,8 +112,6 @@ public class BlobGasController  {
 		float minX = 9999f;
 		float maxX = -9999f;
 
-		Vector4 midPoint = new Vector4(b2Center.x,b2Center.y, 1,1);
-
 		ra += 0.01f;
 		
 		for(int i = 0;i<points.Length;i++)
