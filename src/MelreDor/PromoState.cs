@@ -1,0 +1,8 @@
+namespace MelreDor {
+	public enum PromoState {
+		Unknown,
+		Loading,
+		Complete,
+		Error,
+	}
+}
