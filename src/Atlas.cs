@@ -28,7 +28,7 @@ public class Atlas : MonoBehaviour
 		} 
 	}
 	
-	public void AddTexture(int left, int right, int width, int height, Texture2D textureToAdd)
+	public void AddTexture(int x, int y, int width, int height, Texture2D textureToAdd)
 	{
 		Color[] colors = textureToAdd.GetPixels();
 		for(int i = 0; i < colors.Length; i++)
@@ -39,7 +39,7 @@ public class Atlas : MonoBehaviour
 			c.a *= AlphaMultiplier;
 			colors[i] = c;
 		}
-		texture.SetPixels(left,right,width,height, colors);
+		texture.SetPixels(x,y,width,height, colors);
 		dirty = true;
 	}
 	

@@ -10,8 +10,6 @@ public class ContinuousMusicPlayer : SingleBehaviour<ContinuousMusicPlayer> {
 
 	void Start () {
 
-		playMusic = true;
-
 		// Music is on unless the "music" setting exists and is 0.
 		playMusic= PlayerPrefs.HasKey("music")== false || (PlayerPrefs.HasKey("music") && PlayerPrefs.GetInt("music") != 0);
 

@@ -26,7 +26,7 @@ public float frequency = 0.5f;  // Update frequency
         ++frames;
 		
 		// Rotate meter
-		if (!System.Single.IsNaN(memoryPercent)) {
+		if (!float.IsNaN(memoryPercent)) {
 			// The ratio is NaN when both sizes are 0, and the meter then keeps its angle.
 			float v = trans.eulerAngles.z;
 			float d = Mathf.Cos(Time.time * 2f) * .5f;

@@ -70,10 +70,8 @@ public class RoomAmbience : MonoBehaviour {
 	}
 
 	public static void SetPlaying(bool isPlaying){
-		var play = true;
-
 		// The music setting overrides the request: when off, playback is always stopped.
-		play= PlayerPrefs.HasKey("music")== false || (PlayerPrefs.HasKey("music") && PlayerPrefs.GetInt("music") != 0);
+		var play= PlayerPrefs.HasKey("music")== false || (PlayerPrefs.HasKey("music") && PlayerPrefs.GetInt("music") != 0);
 
 		if(instance == null){
 			Debug.LogWarning("Room ambience was null. Did you start from lab scene?");
