@@ -37,7 +37,6 @@ public class TitleScreenController : MonoBehaviour {
 
 	void Start()
 	{
-		playMusic = true;
 		// Music is on unless the "music" pref exists and is 0.
 		playMusic = !PlayerPrefs.HasKey("music") || (PlayerPrefs.HasKey("music") && (PlayerPrefs.GetInt("music") != 0));
 		

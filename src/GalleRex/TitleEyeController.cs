@@ -233,7 +233,7 @@ namespace GalleRex
 					
 					// Moves 0.1 * eyeIdleDirectionSpeed of the remaining gap per frame, not per
 					// second.
-					ls += ((_orgEyesLocalPos[j] + _eyeDir) - ls) * EYE_FOLLOW_TOUCH_RADIUS * eyeIdleDirectionSpeed;
+					ls += ((_orgEyesLocalPos[j] + _eyeDir) - ls) * 0.1f * eyeIdleDirectionSpeed;
 					ls = Vector3.ClampMagnitude(ls, EYE_RADIUS);
 					
 					eye.localPosition = ls;
